@@ -1,0 +1,460 @@
+using System;
+using System.Linq;
+using PacketDotNet;
+using System.Net;
+using RENSAVIK.Engine.WinPcapHelpers;
+
+namespace RENSAVIK.Engine.Receivers
+{
+    class ResponsePacket
+    {
+        private Packet _wpDataPacket;
+        private IPv4Packet _wpIpPacket;
+        
+
+        private IPProtocolType _packetType = IPProtocolType.NONE;
+        public bool IsDestinationReached { get; set; }
+
+        public bool IsIcmpPacket
+        {
+            get { return _packetType == IPProtocolType.ICMP; }
+        }
+
+        public bool IsCorrectPacket { get; private set; }
+
+        public DateTime LocalTimeStamp { get; private set; }
+
+        public IPProtocolType PacketType
+        {
+            get
+            {
+                if (_packetType == IPProtocolType.NONE)
+                    _packetType = _wpIpPacket.Protocol;
+                return _packetType;
+            }
+        }
+        public DateTime ArrivalTime { get; private set; }
+
+        public IPAddress SenderIp { get { return _wpIpPacket.SourceAddress; } }
+        public ICMPv4TypeCodes IcmpTypeCode {
+            get {
+                if (_packetType == IPProtocolType.ICMP)
+                {
+                    var icmpPacket = (ICMPv4Packet)_wpDataPacket;
+                    return icmpPacket.TypeCode;
+                }
+                else
+                    throw new NotSupportedException();
+                
+            }
+        }
+
+        #region IcmpForward
+
+        
+        IPAddress _icmpIpSrc;
+        IPAddress _icmpIpDst;
+        ushort? _icmpIpIdentification;
+        IPProtocolType _icmpIpProto = IPProtocolType.NONE;
+        int _icmpIpTtl = -1;
+        ushort? _icmpTcpSrcPort;
+        ushort? _icmpTcpDstPort;
+        uint? _icmpTcpSeqNumber;
+        ushort? _icmpUdpSrcPort;
+        ushort? _icmpUdpDstPort;
+        ushort? _icmpUdpCheckSum;
+
+        public IPAddress IcmpIpSrc
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (_icmpIpSrc == null)
+                    {
+                        var addressBytes = _wpDataPacket.PayloadData
+                            .Skip(12)
+                            .Take(4)
+                            .ToArray();
+                        _icmpIpSrc = new IPAddress(addressBytes);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpIpSrc;
+            }
+        }
+        public IPAddress IcmpIpDst
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (_icmpIpDst == null)
+                    {
+                        var addressBytes = _wpDataPacket.PayloadData
+                            .Skip(16)
+                            .Take(4)
+                            .ToArray();
+                        _icmpIpDst = new IPAddress(addressBytes);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpIpDst;
+            }
+        }
+        public ushort IcmpIpIdentification
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpIpIdentification.HasValue)
+                    {
+                        _icmpIpIdentification = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(4)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpIpIdentification.Value;
+            }
+        }
+
+        public IPProtocolType IcmpIpProto
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (_icmpIpProto == IPProtocolType.NONE)
+                    {
+                        var lpnMetaByte = _wpDataPacket.PayloadData
+                            .Skip(9)
+                            .Take(1)
+                            .ToArray()[0];
+                        _icmpIpProto = (IPProtocolType)lpnMetaByte;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpIpProto;
+            }
+        }
+
+        public int IcmpIpTtl
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (_icmpIpTtl == -1)
+                    {
+                        var metaByte = _wpDataPacket.PayloadData
+                            .Skip(8)
+                            .Take(1)
+                            .ToArray()[0];
+                        _icmpIpTtl = (int)metaByte;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpIpTtl;
+            }
+        }
+
+        public ushort IcmpTcpSrcPort
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpTcpSrcPort.HasValue)
+                    {
+                        _icmpTcpSrcPort = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(20)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+
+                return _icmpTcpSrcPort.Value;
+            }
+        }
+        public ushort IcmpTcpDstPort
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpTcpDstPort.HasValue)
+                    {
+                        _icmpTcpDstPort = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(22)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpTcpDstPort.Value;
+            }
+
+        }
+
+        public uint IcmpTcpSeqNumber
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpTcpSeqNumber.HasValue)
+                    {
+                        _icmpTcpSeqNumber = BitConverter
+                            .ToUInt32(_wpDataPacket.PayloadData
+                                .Skip(24)
+                                .Take(4)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+
+                return _icmpTcpSeqNumber.Value;
+            }
+        }
+
+        public ushort IcmpUdpSrcPort
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpUdpSrcPort.HasValue)
+                    {
+                        _icmpUdpSrcPort = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(20)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+
+                return _icmpUdpSrcPort.Value;
+            }
+        }
+        public ushort IcmpUdpDstPort
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpUdpDstPort.HasValue)
+                    {
+                        _icmpUdpDstPort = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(22)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpUdpDstPort.Value;
+            }
+        }
+
+        public ushort IcmpUdpCheckSum
+        {
+            get
+            {
+                if (IsIcmpPacket)
+                {
+                    if (!_icmpUdpCheckSum.HasValue)
+                    {
+                        _icmpUdpCheckSum = BitConverter
+                            .ToUInt16(_wpDataPacket.PayloadData
+                                .Skip(26)
+                                .Take(2)
+                                .Reverse().ToArray(), 0);
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _icmpUdpCheckSum.Value;
+            }
+        }
+        #endregion
+
+        #region TCP AnswerData
+
+        ushort? _tcpSrcPort;
+        ushort? _tcpDstPort;
+        uint? _tcpSeqNumber;
+        uint? _tcpAcknowlegementNumber;
+        public ushort TcpSrcPort
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    if (!_tcpSrcPort.HasValue)
+                    {
+                        _tcpSrcPort = ((TcpPacket)_wpDataPacket).SourcePort;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _tcpSrcPort.Value;
+            }
+        }
+        public ushort TcpDstPort
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    if (!_tcpDstPort.HasValue)
+                    {
+                        _tcpDstPort = ((TcpPacket)_wpDataPacket).DestinationPort;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+                return _tcpDstPort.Value;
+            }
+
+        }
+
+        public uint TcpSeqNumber
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    if (!_tcpSeqNumber.HasValue)
+                    {
+                        _tcpSeqNumber = ((TcpPacket)_wpDataPacket).SequenceNumber;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+
+                return _tcpSeqNumber.Value;
+            }
+        }
+        public uint TcpAcknowlegementNumber
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    if (!_tcpAcknowlegementNumber.HasValue)
+                    {
+                        _tcpAcknowlegementNumber = ((TcpPacket)_wpDataPacket).AcknowledgmentNumber;
+                    }
+                }
+                else
+                    throw new NotSupportedException();
+
+                return _tcpAcknowlegementNumber.Value;
+            }
+        }
+
+        public bool TcpIsAck
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    return ((TcpPacket)_wpDataPacket).Ack;
+                }
+                else
+                    throw new NotSupportedException();
+            }
+        }
+
+        public bool TcpIsSyn
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    return ((TcpPacket)_wpDataPacket).Syn;
+                }
+                else
+                    throw new NotSupportedException();
+            }
+        }
+        public bool TcpIsFin
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    return ((TcpPacket)_wpDataPacket).Fin;
+                }
+                else
+                    throw new NotSupportedException();
+            }
+        }
+        public bool TcpIsReset
+        {
+            get
+            {
+                if (PacketType == IPProtocolType.TCP)
+                {
+                    return ((TcpPacket)_wpDataPacket).Rst;
+                }
+                else
+                    throw new NotSupportedException();
+            }
+        }
+        #endregion
+        public ResponsePacket(Packet packet, IPv4Packet ipv4Packet, DateTime arrival)
+        {
+            LocalTimeStamp = DateTime.UtcNow;
+            ArrivalTime = arrival;
+            IsCorrectPacket = true;
+            _wpIpPacket = ipv4Packet;
+            if (_wpIpPacket != null)
+            {
+                switch (PacketType)
+                {
+                    case IPProtocolType.ICMP:
+                        _wpDataPacket = ICMPv4Packet.GetEncapsulated(packet);
+                        break;
+                    case IPProtocolType.TCP:
+                        _wpDataPacket = TcpPacket.GetEncapsulated(packet);
+                        break;
+                    case IPProtocolType.UDP:
+                        _wpDataPacket = UdpPacket.GetEncapsulated(packet);
+                        break;
+                    default:
+                        IsCorrectPacket = false;
+                        break;
+                }
+            }
+            else
+                IsCorrectPacket = false;
+
+            if (_wpDataPacket == null)
+            {
+                IsCorrectPacket = false;
+            }
+
+        }
+
+        
+    }
+}

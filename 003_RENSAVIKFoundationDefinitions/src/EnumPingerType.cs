@@ -1,0 +1,9 @@
+namespace RENSAVIK.Foundation.Definitions
+{
+    public enum EnumPingerType
+    {
+        IcmpPinger,
+        TcpPinger,
+        UdpPinger
+    }
+}

@@ -1,0 +1,7 @@
+namespace RENSAVIK.Foundation.Definitions
+{
+    public interface ISessionsFactory
+    {
+        ITraceSession CreateSession();
+    }
+}

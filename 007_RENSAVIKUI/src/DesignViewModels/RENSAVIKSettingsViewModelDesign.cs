@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using RENSAVIK.Foundation.Definitions;
+using RENSAVIK.UI.Foundation.Definitions;
+using RENSAVIK.UI.IPASettings;
+using RENSAVIK.UI.IPASettings.Thresholds;
+using RENSAVIK.UI.IPASettings.WhoisSource;
+
+namespace RENSAVIK.UI.DesignViewModels
+{
+	internal class RENSAVIKSettingsViewModelDesign : RENSAVIKSettingsViewModel
+	{
+		public RENSAVIKSettingsViewModelDesign()
+			: base(null)      //null means no message box at here
+		{
+			Models = new List<IComponentSettingsViewModel>();
+
+			var th = new ThresholdsSettingsViewModel(null);  //only use model data as design view
+			Models.Add(th);
+			var RegisteredWhois = new WhoisSourceSettingsViewModel(null);  //only use model data as design view
+			Models.Add(RegisteredWhois);
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using RENSAVIK.UI.AdvancedOptions;
+using RENSAVIK.UI.Foundation.Common;
+using RENSAVIK.UI.Main.RouteStats.ThresholdOptions;
+using RENSAVIK.UI.Properties;
+using RENSAVIK.UI.Foundation;
+using RENSAVIK.Infrastructure.Analysis;
+
+namespace RENSAVIK.UI.IPASettings.Thresholds
+{
+    public partial class ThresholdsSettingsView : UserControl
+    {
+        public ThresholdsSettingsView()
+        {
+            InitializeComponent();
+        }
+
+        private void LossSliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            UpdateLossSlider();
+        }
+
+        private void UpdateLossSlider()
+        {
+          var slider  = lossSlider;
+          var value = (slider.Value - slider.Minimum) / (slider.Maximum - slider.Minimum);
+
+          var background = (LinearGradientBrush) slider.Background;
+          background.GradientStops[1].Offset = value;
+          background.GradientStops[2].Offset = value;
+        }
+    }
+}

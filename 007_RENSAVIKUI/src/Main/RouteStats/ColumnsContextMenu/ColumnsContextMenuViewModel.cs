@@ -1,0 +1,167 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using RENSAVIK.Foundation.BaseObjects;
+using RENSAVIK.Foundation.Definitions;
+using RENSAVIK.UI.Foundation.Definitions;
+
+namespace RENSAVIK.UI.Main.RouteStats.ColumnsContextMenu
+{
+	internal class ColumnsContextMenuViewModel
+	{
+		private readonly IConfigurationManager _configurationManager;
+		private readonly ObservableCollection<object> _menuItems;
+		private GridColumnsSettings _columnSettings;
+
+		public ColumnsContextMenuViewModel(IConfigurationManager configurationManager)
+		{
+			_menuItems = new ObservableCollection<object>();
+			ColumnSettings = new GridColumnsSettings();
+			_configurationManager = configurationManager;
+		}
+
+		public ObservableCollection<object> MenuItems
+		{
+			get { return _menuItems; }
+		}
+
+		public GridColumnsSettings ColumnSettings
+		{
+			get { return _columnSettings; }
+			set
+			{
+				if (_columnSettings == value)
+					return;
+
+				_columnSettings = value;
+				UpdateColumnsState();
+			}
+		}
+
+		public event EventHandler<ColumnStateChangedEventArgs> ColumnStateChanged;
+		private void RaiseColumnStateChanged(ColumnID columnId, bool newState)
+		{
+			var columnStateChangedEvent = ColumnStateChanged;
+			if (columnStateChangedEvent != null)
+				columnStateChangedEvent(this, new ColumnStateChangedEventArgs(columnId, newState));
+		}
+
+		private ICommand _defaultColumnsSetCommand;
+
+		public ICommand DefaultColumnsSetCommand
+		{
+			get { return _defaultColumnsSetCommand ?? (_defaultColumnsSetCommand = new RelayCommand(DefaultColumnsSetExecute, null, "Default")); }
+		}
+
+		private void DefaultColumnsSetExecute()
+		{
+			SetDefaultColumns();
+		}
+
+		private ICommand _allColumnsSetCommand;
+
+		public ICommand AllColumnsSetCommand
+		{
+			get { return _allColumnsSetCommand ?? (_allColumnsSetCommand = new RelayCommand(AllColumnsSetExecute, null, "All")); }
+		}
+
+		private void AllColumnsSetExecute()
+		{
+			SetAllColumns();
+		}
+
+		public void Initialize()
+		{
+			ColumnSettings = _configurationManager.GetConfiguration<GridColumnsSettings>();
+			_menuItems.Clear();
+			AddColumnItems();
+			AddSeparator();
+			AddColumnPresetsItems();
+			UpdateColumnsState();
+		}
+
+		public void Save()
+		{
+			_configurationManager.SetConfiguration(ColumnSettings);
+		}
+
+		public void AddColumnItems()
+		{
+			AddColumnItem(ColumnID.IPAddress);
+			AddColumnItem(ColumnID.Hostname);
+			AddColumnItem(ColumnID.ASN);
+			AddColumnItem(ColumnID.Country);
+			AddColumnItem(ColumnID.State);
+			AddColumnItem(ColumnID.City);
+			AddColumnItem(ColumnID.LastLatency);
+			AddColumnItem(ColumnID.AverageLatency);
+			AddColumnItem(ColumnID.MinimumLatency);
+			AddColumnItem(ColumnID.MaximumLatency);
+			AddColumnItem(ColumnID.AverageDropped);
+			AddColumnItem(ColumnID.MaximumDropped);
+			AddColumnItem(ColumnID.MaximumInARow);
+		}
+
+		private void AddColumnItem(ColumnID columnId)
+		{
+			var newItem = new CheckBoxMenuItem(columnId);
+			newItem.IsCheckedChanged += MenuItemIsCheckedChanged;
+			_menuItems.Add(newItem);
+		}
+
+		public void AddSeparator()
+		{
+			_menuItems.Add(new Separator());
+		}
+
+		public void AddColumnPresetsItems()
+		{
+			_menuItems.Add(new CommandMenuItem(DefaultColumnsSetCommand));
+			_menuItems.Add(new CommandMenuItem(AllColumnsSetCommand));
+		}
+
+		private void MenuItemIsCheckedChanged(object sender, EventArgs e)
+		{
+			var c = sender as CheckBoxMenuItem;
+			if (c != null)
+			{
+				RaiseColumnStateChanged(c.ColumnId, c.IsChecked);
+				if (c.IsChecked)
+				{
+					if (!ColumnSettings.ShownColumns.Contains(c.ColumnId))
+						ColumnSettings.ShownColumns.Add(c.ColumnId);
+				}
+				else
+				{
+					if (ColumnSettings.ShownColumns.Contains(c.ColumnId))
+						ColumnSettings.ShownColumns.Remove(c.ColumnId);
+				}
+			}
+
+			Save();
+		}
+
+		private void SetDefaultColumns()
+		{
+			ColumnSettings.SetDefault();
+			UpdateColumnsState();
+		}
+
+		private void SetAllColumns()
+		{
+			ColumnSettings.SetAll();
+			UpdateColumnsState();
+		}
+
+		private void UpdateColumnsState()
+		{
+			foreach (var c in _menuItems.OfType<CheckBoxMenuItem>())
+			{
+				c.IsChecked = ColumnSettings.ShownColumns.Contains(c.ColumnId);
+			}
+		}
+	}
+}
