@@ -4,6 +4,10 @@ namespace RENSAVIK.Foundation.Definitions
     {
         IcmpPinger,
         TcpPinger,
-        UdpPinger
+        UdpPinger,
+
+        Icmp = IcmpPinger,
+        Tcp = TcpPinger,
+        Udp = UdpPinger
     }
 }

@@ -28,6 +28,13 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Целевой узел недостижим
         /// </summary>
-        DestinationUnreachable
+        DestinationUnreachable,
+
+        Success = Received,
+        Failed = Error,
+        Unsuccessful = Error,
+        TimedOut = Timeout,
+        HostUnreachable = DestinationUnreachable,
+        PacketSignatureMismatch = DestinationUnreachable
     }
 }

@@ -13,6 +13,10 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Сессия остановлена
         /// </summary>
-        Stop
+        Stop,
+
+        Running = Run,
+        Active = Run,
+        Stopped = Stop
     }
 }

@@ -18,6 +18,8 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Непрерывное (бесконечное) выполнение заданий сессии
         /// </summary>
-        Continuous
+        Continuous,
+
+        SingleContinuously = Continuous
     }
 }

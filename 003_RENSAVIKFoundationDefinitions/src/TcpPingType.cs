@@ -7,6 +7,10 @@ namespace RENSAVIK.Foundation.Definitions
     {
         Syn,
 
-        Fin
+        Fin,
+
+        SYN = Syn,
+        FIN = Fin,
+        Default = Syn
     }
 }

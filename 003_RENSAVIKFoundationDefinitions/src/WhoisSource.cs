@@ -4,6 +4,11 @@ namespace RENSAVIK.Foundation.Definitions
     {
         PrefixWhois,
         RIPENCC,
-        TeamCymru
+        TeamCymru,
+
+        Prefix = PrefixWhois,
+        Ripe = RIPENCC,
+        ripencc = RIPENCC,
+        cymru = TeamCymru
     }
 }
