@@ -53,10 +53,10 @@ namespace RENSAVIK.Engine.Pingers
             return id;
         }
 
-        public IPProtocolType GetIpIncapsulatedProtocolType()
+        public ProtocolType GetIpIncapsulatedProtocolType()
         {
             var protocolType = IpHeader.Skip(9).Take(1).ToArray()[0];
-            var type = (IPProtocolType)protocolType;
+            var type = (ProtocolType)protocolType;
 
             return type;
         }

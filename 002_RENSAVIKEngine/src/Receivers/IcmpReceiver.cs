@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using ProtocolType = PacketDotNet.ProtocolType;
 using System.Threading;
 using RENSAVIK.Engine.Pingers;
 using RENSAVIK.Engine.WinPcapHelpers;
-using RENSAVIK.Foundation.Common;
 using RENSAVIK.Foundation.Definitions;
-using RENSAVIK.Foundation.Extensions;
 using PacketDotNet;
 using SharpPcap;
 using System.Net.NetworkInformation;
@@ -71,6 +70,7 @@ namespace RENSAVIK.Engine.Receivers
         public int UsageCounter
         {
             get { return _usageCounter; }            
+            set { _usageCounter = value; }
         }
 
         public NetworkDevice Device
@@ -144,16 +144,16 @@ namespace RENSAVIK.Engine.Receivers
 
         #region Private methods
 
-        private void HandleNewPacketArrival(object sender, CaptureEventArgs e)
+        private void HandleNewPacketArrival(object sender, PacketCapture e)
         {
             try
             {
-                var packet = Packet.ParsePacket(e.Packet.LinkLayerType, e.Packet.Data);
-                var ipPacket = IpPacket.GetEncapsulated(packet);
+                var packet = Packet.ParsePacket(e.Device.LinkType, e.Data.ToArray());
+                var ipPacket = packet.Extract<IPPacket>();
 
                 if (ipPacket is IPv4Packet)
                 {
-                    var responsePacket = new ResponsePacket(packet, ipPacket as IPv4Packet, e.Packet.Timeval.Date);
+                    var responsePacket = new ResponsePacket(packet, ipPacket as IPv4Packet, e.Header.Timeval.Date);
                     if (responsePacket.IsCorrectPacket)
                     {
                         ResponsePair[] responsePairs;
@@ -181,15 +181,15 @@ namespace RENSAVIK.Engine.Receivers
             }
         }
 
-        private PingStatus ConvertIcmpCodeToPingStatus(ICMPv4TypeCodes iCMPv4TypeCodes)
+        private PingStatus ConvertIcmpCodeToPingStatus(IcmpV4TypeCode iCMPv4TypeCodes)
         {
             const int destinationUnreachableType = 3;
             const int lastDestinationUnreachableCode = 15;
 
             switch (iCMPv4TypeCodes)
             {                
-                case ICMPv4TypeCodes.Unreachable_Port:
-                case ICMPv4TypeCodes.TimeExceeded_TTL:
+                case IcmpV4TypeCode.UnreachablePort:
+                case IcmpV4TypeCode.TimeExceeded:
                     return PingStatus.Success;
                 default:
                     var icmpType = (ushort)iCMPv4TypeCodes >> 8;
@@ -272,7 +272,7 @@ namespace RENSAVIK.Engine.Receivers
             var isDestinationReached = false;
             if (responsePacket.IsIcmpPacket)
             {
-                isDestinationReached = responsePacket.IcmpTypeCode == ICMPv4TypeCodes.Unreachable_Port;
+                isDestinationReached = responsePacket.IcmpTypeCode == IcmpV4TypeCode.UnreachablePort;
             }
             else
             {
@@ -289,14 +289,14 @@ namespace RENSAVIK.Engine.Receivers
 
             switch (protocolType)
             {
-                case IPProtocolType.TCP:
+                case ProtocolType.Tcp:
                     uint destTcpPort = sentPacket.GetTcpDestinationPort();
                     uint sourceTcpPort = sentPacket.GetTcpSourcePort();
                     var destIpAddress = sentPacket.GetDestinationIp();
 
                     filter = String.Format("icmp || ( tcp dst port {1} and tcp src port {0} )", destTcpPort, sourceTcpPort);
                     break;
-                case IPProtocolType.UDP:
+                case ProtocolType.Udp:
 
                     uint sourceUdpPort = sentPacket.GetUdpSourcePort();
                     uint destUdpPort = sentPacket.GetUdpDestinationPort();
@@ -335,10 +335,10 @@ namespace RENSAVIK.Engine.Receivers
             var isMyPacket = false;
             switch (responsePacket.PacketType)
             {
-                case IPProtocolType.ICMP:
+                case ProtocolType.Icmp:
                     isMyPacket = CheckIcmpPacketIsMy(sentPacket, responsePacket);
                     break;
-                case IPProtocolType.TCP:
+                case ProtocolType.Tcp:
                     isMyPacket = CheckTcpPacketIsMy(sentPacket, responsePacket);
                     break;
                 default:
@@ -408,10 +408,10 @@ namespace RENSAVIK.Engine.Receivers
                 {
                     switch (sentPacketType)
                     {
-                        case IPProtocolType.TCP:
+                        case ProtocolType.Tcp:
                             isMyPacket = ExamineIcmpTcpPart(sentPacket, responsePacket);
                             break;
-                        case IPProtocolType.UDP:
+                        case ProtocolType.Udp:
                             isMyPacket = ExamineIcmpUdpPart(sentPacket, responsePacket);
                             break;
                         default:

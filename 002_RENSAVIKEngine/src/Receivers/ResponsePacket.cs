@@ -12,23 +12,23 @@ namespace RENSAVIK.Engine.Receivers
         private IPv4Packet _wpIpPacket;
         
 
-        private IPProtocolType _packetType = IPProtocolType.NONE;
+        private ProtocolType _packetType = ProtocolType.IPv6NoNextHeader;
         public bool IsDestinationReached { get; set; }
 
         public bool IsIcmpPacket
         {
-            get { return _packetType == IPProtocolType.ICMP; }
+            get { return _packetType == ProtocolType.Icmp; }
         }
 
         public bool IsCorrectPacket { get; private set; }
 
         public DateTime LocalTimeStamp { get; private set; }
 
-        public IPProtocolType PacketType
+        public ProtocolType PacketType
         {
             get
             {
-                if (_packetType == IPProtocolType.NONE)
+                if (_packetType == ProtocolType.IPv6NoNextHeader)
                     _packetType = _wpIpPacket.Protocol;
                 return _packetType;
             }
@@ -36,11 +36,11 @@ namespace RENSAVIK.Engine.Receivers
         public DateTime ArrivalTime { get; private set; }
 
         public IPAddress SenderIp { get { return _wpIpPacket.SourceAddress; } }
-        public ICMPv4TypeCodes IcmpTypeCode {
+        public IcmpV4TypeCode IcmpTypeCode {
             get {
-                if (_packetType == IPProtocolType.ICMP)
+                if (_packetType == ProtocolType.Icmp)
                 {
-                    var icmpPacket = (ICMPv4Packet)_wpDataPacket;
+                    var icmpPacket = (IcmpV4Packet)_wpDataPacket;
                     return icmpPacket.TypeCode;
                 }
                 else
@@ -55,7 +55,7 @@ namespace RENSAVIK.Engine.Receivers
         IPAddress _icmpIpSrc;
         IPAddress _icmpIpDst;
         ushort? _icmpIpIdentification;
-        IPProtocolType _icmpIpProto = IPProtocolType.NONE;
+        ProtocolType _icmpIpProto = ProtocolType.IPv6NoNextHeader;
         int _icmpIpTtl = -1;
         ushort? _icmpTcpSrcPort;
         ushort? _icmpTcpDstPort;
@@ -125,19 +125,19 @@ namespace RENSAVIK.Engine.Receivers
             }
         }
 
-        public IPProtocolType IcmpIpProto
+        public ProtocolType IcmpIpProto
         {
             get
             {
                 if (IsIcmpPacket)
                 {
-                    if (_icmpIpProto == IPProtocolType.NONE)
+                    if (_icmpIpProto == ProtocolType.IPv6NoNextHeader)
                     {
                         var lpnMetaByte = _wpDataPacket.PayloadData
                             .Skip(9)
                             .Take(1)
                             .ToArray()[0];
-                        _icmpIpProto = (IPProtocolType)lpnMetaByte;
+                        _icmpIpProto = (ProtocolType)lpnMetaByte;
                     }
                 }
                 else
@@ -306,7 +306,7 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
                     if (!_tcpSrcPort.HasValue)
                     {
@@ -322,7 +322,7 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
                     if (!_tcpDstPort.HasValue)
                     {
@@ -340,7 +340,7 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
                     if (!_tcpSeqNumber.HasValue)
                     {
@@ -357,7 +357,7 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
                     if (!_tcpAcknowlegementNumber.HasValue)
                     {
@@ -375,9 +375,9 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
-                    return ((TcpPacket)_wpDataPacket).Ack;
+                    return ((TcpPacket)_wpDataPacket).Acknowledgment;
                 }
                 else
                     throw new NotSupportedException();
@@ -388,9 +388,9 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
-                    return ((TcpPacket)_wpDataPacket).Syn;
+                    return ((TcpPacket)_wpDataPacket).Synchronize;
                 }
                 else
                     throw new NotSupportedException();
@@ -400,9 +400,9 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
-                    return ((TcpPacket)_wpDataPacket).Fin;
+                    return ((TcpPacket)_wpDataPacket).Finished;
                 }
                 else
                     throw new NotSupportedException();
@@ -412,9 +412,9 @@ namespace RENSAVIK.Engine.Receivers
         {
             get
             {
-                if (PacketType == IPProtocolType.TCP)
+                if (PacketType == ProtocolType.Tcp)
                 {
-                    return ((TcpPacket)_wpDataPacket).Rst;
+                    return ((TcpPacket)_wpDataPacket).Reset;
                 }
                 else
                     throw new NotSupportedException();
@@ -431,14 +431,14 @@ namespace RENSAVIK.Engine.Receivers
             {
                 switch (PacketType)
                 {
-                    case IPProtocolType.ICMP:
-                        _wpDataPacket = ICMPv4Packet.GetEncapsulated(packet);
+                    case ProtocolType.Icmp:
+                        _wpDataPacket = packet.Extract<IcmpV4Packet>();
                         break;
-                    case IPProtocolType.TCP:
-                        _wpDataPacket = TcpPacket.GetEncapsulated(packet);
+                    case ProtocolType.Tcp:
+                        _wpDataPacket = packet.Extract<TcpPacket>();
                         break;
-                    case IPProtocolType.UDP:
-                        _wpDataPacket = UdpPacket.GetEncapsulated(packet);
+                    case ProtocolType.Udp:
+                        _wpDataPacket = packet.Extract<UdpPacket>();
                         break;
                     default:
                         IsCorrectPacket = false;

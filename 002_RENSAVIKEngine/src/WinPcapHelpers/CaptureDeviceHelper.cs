@@ -88,8 +88,8 @@ namespace RENSAVIK.Engine.WinPcapHelpers
                     {
                         var wasStarted = device.Started;
                         if (!device.Started)
-                            device.Open(DeviceMode.Normal, -1);
-                        if (device.MacAddress.Equals(mac) && device.LinkType == PacketDotNet.LinkLayers.Ethernet)
+                            try { device.Open(DeviceModes.None, -1); } catch (PcapException) { continue; } // pseudo-devices (dbus, bluetooth ...) cannot be opened
+                        if (mac.Equals(device.MacAddress) && device.LinkType == PacketDotNet.LinkLayers.Ethernet)
                         {
                             if (device.Addresses.Count != 0)
                             {
@@ -161,7 +161,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
                 bool deviceCloseNeeded = false;
                 if (!userDevice.Opened)
                 {
-                    userDevice.Open(DeviceMode.Normal, -1);
+                    userDevice.Open(DeviceModes.None, -1);
                     deviceCloseNeeded = true;
                 }
 

@@ -58,7 +58,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
             {
                 lock (_locker)
                 {
-                    PCapDevice.SendPacket(packet);
+                    ((IInjectionDevice)PCapDevice).SendPacket(packet);
                 }
             }
             catch (Exception e)
@@ -79,7 +79,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
                     {
                         if (!((PcapDevice)PCapDevice).Opened)
                         {
-                            PCapDevice.Open(DeviceMode.Normal, -1);
+                            PCapDevice.Open(DeviceModes.None, -1);
                             PCapDevice.OnPacketArrival += _handleNewPacketArrival;
                             PCapDevice.OnCaptureStopped += _handleCaptureStopped;
                         }
@@ -205,7 +205,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
 
         private IPAddress GetGatewayIp(ICaptureDevice device)
         {
-            var gateway = ((PcapDevice)device).Interface.GatewayAddress;
+            var gateway = ((PcapDevice)device).Interface.GatewayAddresses.FirstOrDefault();
             return gateway;
         }
 
