@@ -8,7 +8,7 @@ namespace RENSAVIK.UI.Converters
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values[0] == null || values[1] == null)
+            if (!(values[0] is int) || !(values[1] is int))
             {
                 return null;
             }

@@ -1,12 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using RENSAVIK.UI.AdvancedOptions;
-using RENSAVIK.UI.Foundation.Common;
 using RENSAVIK.UI.Main.RouteStats.ThresholdOptions;
 using RENSAVIK.UI.Properties;
 using RENSAVIK.UI.Foundation;
-using RENSAVIK.Infrastructure.Analysis;
 
 namespace RENSAVIK.UI.IPASettings.Thresholds
 {

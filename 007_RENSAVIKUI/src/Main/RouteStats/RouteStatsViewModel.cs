@@ -871,7 +871,11 @@ namespace RENSAVIK.UI.Main.RouteStats
             }
             else if (string.CompareOrdinal(typename, typeof(ASResolverSettings).Name) == 0)
             {
-                _whoisSettings = ConfigurationManager.GetConfiguration<ASResolverSettings>();
+                WhoisSettings = ConfigurationManager.GetConfiguration<ASResolverSettings>();
+            }
+            else if (string.CompareOrdinal(typename, typeof(ThresholdsSettings).Name) == 0)
+            {
+                InitializeThresholds();
             }
         }
 
@@ -1386,7 +1390,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                     res = node.HostName;
                     break;
                 case ColumnID.IPAddress:
-                    res = node.HostIP.ToString();
+                    res = node.HostIPText;
                     break;
                 case ColumnID.Lost:
                     var lost = GetLostValue(node);

@@ -8,7 +8,6 @@ using System.Windows;
 
 using RENSAVIK.Foundation.BaseObjects;
 using RENSAVIK.Foundation.Definitions;
-using RENSAVIK.Model.Objects;
 using RENSAVIK.UI.Foundation.Messages;
 using RENSAVIK.UI.Properties;
 

@@ -90,19 +90,21 @@ namespace RENSAVIK.UI.Main.RouteStats.ColumnsContextMenu
 
 		public void AddColumnItems()
 		{
+			AddColumnItem(ColumnID.Hop);
 			AddColumnItem(ColumnID.IPAddress);
 			AddColumnItem(ColumnID.Hostname);
 			AddColumnItem(ColumnID.ASN);
-			AddColumnItem(ColumnID.Country);
-			AddColumnItem(ColumnID.State);
-			AddColumnItem(ColumnID.City);
+			AddColumnItem(ColumnID.ASName);
+			AddColumnItem(ColumnID.Sent);
+			AddColumnItem(ColumnID.Received);
 			AddColumnItem(ColumnID.LastLatency);
 			AddColumnItem(ColumnID.AverageLatency);
 			AddColumnItem(ColumnID.MinimumLatency);
 			AddColumnItem(ColumnID.MaximumLatency);
-			AddColumnItem(ColumnID.AverageDropped);
-			AddColumnItem(ColumnID.MaximumDropped);
-			AddColumnItem(ColumnID.MaximumInARow);
+			AddColumnItem(ColumnID.StdDev);
+			AddColumnItem(ColumnID.Lost);
+			AddColumnItem(ColumnID.LossPercent);
+			AddColumnItem(ColumnID.ReceiptPercent);
 		}
 
 		private void AddColumnItem(ColumnID columnId)

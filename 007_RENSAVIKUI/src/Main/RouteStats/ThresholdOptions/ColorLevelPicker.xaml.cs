@@ -155,10 +155,12 @@ namespace RENSAVIK.UI.Main.RouteStats.ThresholdOptions
 
 		void HighValueError(object sender, ValidationErrorEventArgs e)
 		{
+			UpdateValidationTooltip((FrameworkElement) sender, e.Action);
 		}
 
 		void LowValueError(object sender, ValidationErrorEventArgs e)
 		{
+			UpdateValidationTooltip((FrameworkElement) sender, e.Action);
 		}
 
 		private void UpdateValidationTooltip(FrameworkElement textBox, ValidationErrorEventAction action)
