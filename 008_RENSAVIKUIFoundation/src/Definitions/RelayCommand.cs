@@ -7,61 +7,15 @@ namespace RENSAVIK.UI.Foundation.Definitions
     /// Command that runs a delegate; its text is shown by menus and buttons.
     /// CanExecute is re-queried when WPF suggests it (CommandManager) and on FireExecuteChanged.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
-        private EventHandler _canExecuteChanged;
-
         /// <param name="execute">The action to run.</param>
         /// <param name="canExecute">Tells whether the command can run; null means always.</param>
         /// <param name="text">The command text.</param>
         public RelayCommand(Action execute, Func<bool> canExecute, string text)
+            : base(p => execute(), canExecute == null ? null : new Func<object, bool>(p => canExecute()), text)
         {
             if (execute == null) throw new ArgumentNullException("execute");
-
-            _execute = execute;
-            _canExecute = canExecute;
-            Text = text;
-        }
-
-        /// <summary>
-        /// Gets the command text.
-        /// </summary>
-        public string Text { get; private set; }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add
-            {
-                CommandManager.RequerySuggested += value;
-                _canExecuteChanged += value;
-            }
-
-            remove
-            {
-                CommandManager.RequerySuggested -= value;
-                _canExecuteChanged -= value;
-            }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
-        }
-
-        /// <summary>
-        /// Makes the command's users ask CanExecute again.
-        /// </summary>
-        public void FireExecuteChanged()
-        {
-            var handler = _canExecuteChanged;
-            if (handler != null) handler(this, EventArgs.Empty);
         }
     }
 

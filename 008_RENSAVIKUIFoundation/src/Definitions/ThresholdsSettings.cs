@@ -179,15 +179,8 @@ namespace RENSAVIK.UI.Foundation.Definitions
                 return 1;
             }
 
-            var result = LowLatency.CompareTo(other.LowLatency);
-            if (result == 0) result = HighLatency.CompareTo(other.HighLatency);
-            if (result == 0) result = LossValue.CompareTo(other.LossValue);
-            if (result == 0) result = IsLatencyEnabled.CompareTo(other.IsLatencyEnabled);
-            if (result == 0) result = IsLossEnabled.CompareTo(other.IsLossEnabled);
-            if (result == 0) result = string.CompareOrdinal(ToHex(LowColor), ToHex(other.LowColor));
-            if (result == 0) result = string.CompareOrdinal(ToHex(MediumColor), ToHex(other.MediumColor));
-            if (result == 0) result = string.CompareOrdinal(ToHex(HighColor), ToHex(other.HighColor));
-            return result;
+            // the saved form holds every value
+            return string.CompareOrdinal(SettingsXml.ToString(), other.SettingsXml.ToString());
         }
 
         private bool Set<TValue>(ref TValue field, TValue value, PropertyChangedEventArgs args)
