@@ -43,8 +43,9 @@ namespace RENSAVIK.Engine
         public bool DoTrace(SessionSettings settings)
         {
             var pinger = _pingerFactory.GetPingerInstance(settings.PingerType);
+            var isDestinationUnreachable = false;
 
-            for (var ttl = 1; ttl <= settings.MaxTtl && !DoesTargetPointReached && !IsCanceled; ttl++)
+            for (var ttl = 1; ttl <= settings.MaxTtl && !DoesTargetPointReached && !isDestinationUnreachable && !IsCanceled; ttl++)
             {
                 for (var i = 0; i < settings.PingsPerTtl && !IsCanceled; i++)
                 {
@@ -52,6 +53,11 @@ namespace RENSAVIK.Engine
                     if (hop.IsFinal)
                     {
                         DoesTargetPointReached = true;
+                    }
+                    // Маршрутизатор ответил "узел недоступен": дальше трассировать некуда.
+                    if (hop.Status == PingStatus.DestinationUnreachable)
+                    {
+                        isDestinationUnreachable = true;
                     }
 
                     lock (_hopsList)

@@ -98,6 +98,20 @@ namespace RENSAVIK.Tests
             Assert.Equal(new[] { PingStatus.TimedOut, PingStatus.TimedOut }, trace.HopsList.Skip(2).Select(h => h.Status));
         }
 
+        // The one trace to 203.0.113.64/26 (the kernel's unreachable answers are rate-limited per source).
+        [Fact]
+        public void TraceEndsAtARouterAnsweringDestinationUnreachable()
+        {
+            var settings = Settings(EnumPingerType.Tcp, "203.0.113.70");
+            settings.TcpPingerType = TcpPingType.Syn;
+
+            var trace = Assert.Single(Run(settings, new Logger()));
+
+            Assert.False(trace.DoesTargetPointReached);
+            Assert.Equal(new[] { "198.51.100.1", "192.0.2.2" }, trace.HopsList.Select(h => h.HostIP?.ToString()));
+            Assert.Equal(PingStatus.DestinationUnreachable, trace.HopsList[1].Status);
+        }
+
         [Fact]
         public void TimedSessionRepeatsTracesUntilTraceTimeThenStops()
         {

@@ -9,6 +9,7 @@
 #
 # 203.0.113.128/25 leads nowhere: rv-r2 forwards it to rv-target, which
 # blackholes it, so a trace to 203.0.113.200 shows hops 1 and 2, then timeouts.
+# 203.0.113.64/26 is unreachable at rv-r2, which answers ICMP host unreachable.
 #
 # Usage (as root): tests/net/hosts.sh up|down
 set -euo pipefail
@@ -42,6 +43,8 @@ up() {
         set_sysctl "$ns" net/ipv4/icmp_ratelimit 0
         set_sysctl "$ns" net/ipv4/icmp_msgs_per_sec 100000
         set_sysctl "$ns" net/ipv4/icmp_msgs_burst 100000 2>/dev/null || true
+        # No type is rate-limited (by default TTL exceeded and unreachable share an allowance).
+        set_sysctl "$ns" net/ipv4/icmp_ratemask 0
         ip -n "$ns" link set lo up
     done
 
@@ -76,6 +79,8 @@ up() {
     # (A blackhole on rv-r2 itself would drop before the TTL check: no hop 2.)
     ip -n rv-r2 route add 203.0.113.128/25 via 203.0.113.2
     ip -n rv-target route add blackhole 203.0.113.128/25
+    # Hop 2 answers "host unreachable" for this range.
+    ip -n rv-r2 route add unreachable 203.0.113.64/26
 
     # Names seen only inside rv-client (ip netns exec bind-mounts these over /etc).
     mkdir -p "$ETC"
