@@ -125,7 +125,7 @@ namespace RENSAVIK.TopologyMap.Drawers
         private int CalculateRight()
         {
             int result = 0;
-            if (_region.EndLevel > 1)
+            if (_region.EndLevel > 0)
             {
                 if (_levelDrawers.Count - 1 > _region.EndLevel)
                 {

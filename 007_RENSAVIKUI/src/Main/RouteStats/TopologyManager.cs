@@ -106,8 +106,15 @@ namespace RENSAVIK.UI.Main.RouteStats
           }
 
           // read first, so that no hop comes after the last reading of a completed trace
-          var isDone = trace.IsCompleted || trace.IsCanceled;
-          AddTraceHops(trace, trace.HopsList.ToArray(), isDone);
+          // (a cancelled trace may still add the hop in flight: done once the session has stopped)
+          var isDone = trace.IsCompleted || (trace.IsCanceled && _session.Status == SessionStatus.Stop);
+          TraceHop[] hops;
+          lock (trace.HopsList)
+          {
+            hops = trace.HopsList.ToArray();
+          }
+
+          AddTraceHops(trace, hops, isDone);
           if (isDone)
           {
             _doneTraces.Add(trace);
