@@ -20,7 +20,8 @@ namespace RENSAVIK.Engine
 
         private ITracert _currentTrace;
 
-        private volatile bool _isStopRequested;
+        // Each run has its own stop token, so a run that Start has replaced ends by itself.
+        private CancellationTokenSource _stop = new CancellationTokenSource();
 
         private SessionStatus _status = SessionStatus.Stop;
 
@@ -49,40 +50,43 @@ namespace RENSAVIK.Engine
         public void Start(SessionSettings sessionSettings, ILogger logger)
         {
             var settings = sessionSettings.Clone();
+            Stop();
+            CancellationToken stop;
             lock (_locker)
             {
                 _traces.Clear();
-                _isStopRequested = false;
+                _stop = new CancellationTokenSource();
+                stop = _stop.Token;
             }
 
             SetStatus(SessionStatus.Run);
-            new Thread(() => Run(settings, logger)) { IsBackground = true, Name = "TraceSession" }.Start();
+            new Thread(() => Run(settings, logger, stop)) { IsBackground = true, Name = "TraceSession" }.Start();
         }
 
         public void Stop()
         {
             lock (_locker)
             {
-                _isStopRequested = true;
+                _stop.Cancel();
                 if (_currentTrace != null)
                     _currentTrace.Cancel();
             }
         }
 
         // Single: TraceCount заданий; Timed: повторять их до истечения TraceTime; Continuous: до Stop.
-        private void Run(SessionSettings settings, ILogger logger)
+        private void Run(SessionSettings settings, ILogger logger, CancellationToken stop)
         {
             try
             {
                 var endTime = DateTime.UtcNow + settings.TraceTime;
                 do
                 {
-                    for (var i = 0; i < settings.TraceCount && !_isStopRequested; i++)
+                    for (var i = 0; i < settings.TraceCount && !stop.IsCancellationRequested; i++)
                     {
-                        RunTrace(settings, logger);
+                        RunTrace(settings, logger, stop);
                     }
                 }
-                while (!_isStopRequested &&
+                while (!stop.IsCancellationRequested &&
                        (settings.Type == SessionType.Continuous || (settings.Type == SessionType.Timed && DateTime.UtcNow < endTime)));
             }
             catch (Exception ex)
@@ -91,21 +95,26 @@ namespace RENSAVIK.Engine
             }
             finally
             {
+                // A run that Start has replaced leaves the current trace and the status to the new run.
+                bool isCurrentRun;
                 lock (_locker)
                 {
-                    _currentTrace = null;
+                    isCurrentRun = stop == _stop.Token;
+                    if (isCurrentRun)
+                        _currentTrace = null;
                 }
 
-                SetStatus(SessionStatus.Stop);
+                if (isCurrentRun)
+                    SetStatus(SessionStatus.Stop);
             }
         }
 
-        private void RunTrace(SessionSettings settings, ILogger logger)
+        private void RunTrace(SessionSettings settings, ILogger logger, CancellationToken stop)
         {
             var tracert = new Tracert(_pingerFactory, logger);
             lock (_locker)
             {
-                if (_isStopRequested)
+                if (stop.IsCancellationRequested)
                     return;
 
                 _traces.Add(tracert);

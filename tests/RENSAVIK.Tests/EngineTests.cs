@@ -37,6 +37,7 @@ namespace RENSAVIK.Tests
         // As ApplicationModel does once every session has stopped.
         public void Dispose()
         {
+            _session.Stop();
             ReceiverFactory.Instance.StopAllReceivers();
         }
 
@@ -142,6 +143,25 @@ namespace RENSAVIK.Tests
             Assert.True(_stopped.Wait(TimeSpan.FromSeconds(5)));
             Assert.True(_session.GetTraces().Count > 1);
             Assert.Equal(new[] { SessionStatus.Run, SessionStatus.Stop }, _statuses);
+        }
+
+        // Started again while the stopped run still waits for a ping: only the new run traces, and it alone ends the session.
+        [Fact]
+        public void SessionStartedAgainBeforeTheStoppedRunEndedRunsOnlyTheNewRun()
+        {
+            var continuous = Settings(EnumPingerType.Icmp, "203.0.113.200");
+            continuous.Type = SessionType.Continuous;
+            _session.Start(continuous, new Logger());
+            Assert.True(SpinWait.SpinUntil(() => _session.GetTraces().Any(t => t.HopsList.Count == 2), TimeSpan.FromSeconds(5)));
+
+            _session.Stop();
+            _session.Start(Settings(EnumPingerType.Icmp), new Logger());
+            Assert.True(_stopped.Wait(TimeSpan.FromSeconds(30)), "the session did not stop");
+            Thread.Sleep(continuous.Timeout + 500);
+
+            var trace = Assert.Single(_session.GetTraces());
+            Assert.True(trace.DoesTargetPointReached);
+            Assert.Equal(new[] { SessionStatus.Run, SessionStatus.Run, SessionStatus.Stop }, _statuses);
         }
     }
 }
