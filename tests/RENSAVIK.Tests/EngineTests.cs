@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Threading;
 using RENSAVIK.Engine;
 using RENSAVIK.Engine.Receivers;
+using RENSAVIK.Engine.WinPcapHelpers;
 using RENSAVIK.Foundation.Definitions;
 using RENSAVIK.Logging;
+using SharpPcap;
+using SharpPcap.LibPcap;
 using Xunit;
 
 namespace RENSAVIK.Tests
@@ -162,6 +166,23 @@ namespace RENSAVIK.Tests
             var trace = Assert.Single(_session.GetTraces());
             Assert.True(trace.DoesTargetPointReached);
             Assert.Equal(new[] { SessionStatus.Run, SessionStatus.Run, SessionStatus.Stop }, _statuses);
+        }
+
+        // The device lookup opens each device it passes over and closes it again, but not one that someone else opened.
+        [Fact]
+        public void DeviceLookupLeavesADeviceOpenedElsewhereOpen()
+        {
+            var device = LibPcapLiveDeviceList.Instance.First(d => d.Name == "lo");
+            device.Open(DeviceModes.None, -1);
+            try
+            {
+                Assert.Null(CaptureDeviceHelper.GetDeviceByMacAddress(PhysicalAddress.Parse("02-00-5E-00-53-01")));
+                Assert.True(device.Opened);
+            }
+            finally
+            {
+                device.Close();
+            }
         }
     }
 }

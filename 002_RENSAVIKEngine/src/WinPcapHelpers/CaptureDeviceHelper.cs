@@ -40,7 +40,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         {
             PhysicalAddress result = null;
             var interfaces = NetworkInterface.GetAllNetworkInterfaces();
-            var interfcae = interfaces.Where(i => i.GetIPProperties().GetIPv4Properties().Index == deviceNumber).FirstOrDefault();
+            var interfcae = interfaces.Where(i => i.Supports(NetworkInterfaceComponent.IPv4) && i.GetIPProperties().GetIPv4Properties().Index == deviceNumber).FirstOrDefault();
 
             if (interfcae != null)
             {
@@ -80,14 +80,14 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         public static ICaptureDevice GetDeviceByMacAddress(PhysicalAddress mac)
         {
             ICaptureDevice result = null;
-            if (!_devices.TryGetValue(mac, out result))
+            lock (devLocer)
             {
-                foreach (LibPcapLiveDevice device in LibPcapLiveDeviceList.Instance)
+                if (!_devices.TryGetValue(mac, out result))
                 {
-                    lock (devLocer)
+                    foreach (LibPcapLiveDevice device in LibPcapLiveDeviceList.Instance)
                     {
-                        var wasStarted = device.Started;
-                        if (!device.Started)
+                        var wasOpened = device.Opened;
+                        if (!device.Opened)
                             try { device.Open(DeviceModes.None, -1); } catch (PcapException) { continue; } // pseudo-devices (dbus, bluetooth ...) cannot be opened
                         if (mac.Equals(device.MacAddress) && device.LinkType == PacketDotNet.LinkLayers.Ethernet)
                         {
@@ -100,7 +100,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
                                 }
                             }
                         }
-                        if (!wasStarted)
+                        if (!wasOpened)
                         {
                             device.Close();
                         }

@@ -63,7 +63,8 @@ namespace RENSAVIK.Engine.WinPcapHelpers
             }
             catch (Exception e)
             {
-                Trace.TraceError("Error during packet sending...",e.Message);
+                Trace.TraceError("Error during packet sending... {0}",e.Message);
+                throw;
             }
         }
 
@@ -127,11 +128,15 @@ namespace RENSAVIK.Engine.WinPcapHelpers
                         {
                             PCapDevice.Close();
                         }
-                        catch
+                        catch (Exception closeEx)
                         {
-                            Trace.TraceWarning("Closing device. {0}", ex.Message);
+                            Trace.TraceWarning("Closing device. {0}", closeEx.Message);
                         }
                     }
+
+                    // StartCapture subscribes them again when it opens the device again.
+                    PCapDevice.OnPacketArrival -= _handleNewPacketArrival;
+                    PCapDevice.OnCaptureStopped -= _handleCaptureStopped;
                 }
             }
         }
@@ -192,7 +197,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
             PhysicalAddress mac = null;
 
             var networkInterface = NetworkInterface.GetAllNetworkInterfaces()
-                .Where(i => i.GetIPProperties().GetIPv4Properties().Index == deviceNumber)
+                .Where(i => i.Supports(NetworkInterfaceComponent.IPv4) && i.GetIPProperties().GetIPv4Properties().Index == deviceNumber)
                 .FirstOrDefault();
 
             if (networkInterface != null)
