@@ -124,6 +124,10 @@ namespace RENSAVIK.Tests
                 Assert.Equal(source.Value, info.Name);
             }
 
+            // each lookup closes its connection: none is left half-closed (CLOSE_WAIT, 08) to port 43 (002B)
+            Assert.DoesNotContain(File.ReadLines("/proc/net/tcp").Concat(File.ReadLines("/proc/net/tcp6")).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)),
+                f => f[2].EndsWith(":002B") && f[3] == "08");
+
             // a hop without an address
             Assert.Same(ASInformation.Empty, resolver.ResolveASInfo(null));
         }

@@ -44,6 +44,7 @@ namespace RENSAVIK.Engine.AS
                 if (success)
                 {
                     result = new ASInformation(ParseNumber(originAS), originASName);
+                    break;
                 }
             }
 

@@ -27,9 +27,9 @@ namespace RENSAVIK.Engine.AS
                     provider = CreateWhoisProvider(whoisProviderType);
                     _providers.Add(whoisProviderType, provider);
                 }
-            }
 
-            return _providers[whoisProviderType];
+                return _providers[whoisProviderType];
+            }
         }
 
         #region Implementation
