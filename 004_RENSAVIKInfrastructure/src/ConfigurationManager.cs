@@ -57,7 +57,7 @@ namespace RENSAVIK.Infrastructure
 				{
 					var element = GetElementByKey(typeName);
 
-					foreach (var elm in element.Elements())
+					foreach (var elm in element.Elements().ToList())
 					{
 						elm.Remove();
 					}

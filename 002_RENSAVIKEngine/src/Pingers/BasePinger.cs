@@ -18,6 +18,22 @@ namespace RENSAVIK.Engine.Pingers
         private ILogger _logger;
 
         /// <summary>
+        /// One generator for the random ports of all pings: generators made in the same tick give the same numbers.
+        /// </summary>
+        private static readonly Random PortRandom = new Random();
+
+        /// <summary>
+        /// Gets a random port for a ping.
+        /// </summary>
+        protected static ushort GetRandomPort()
+        {
+            lock (PortRandom)
+            {
+                return (ushort)PortRandom.Next(32525, 64000);
+            }
+        }
+
+        /// <summary>
         /// Sends the ping.
         /// </summary>
         /// <param name="settings">The sesssion settings.</param>
@@ -63,7 +79,7 @@ namespace RENSAVIK.Engine.Pingers
 
             _logger.AddMessage(Resources.IcmpPingerDoPingSentFormat, ttl);
             sw.Start();
-            var ping = new Ping();
+            using var ping = new Ping();
             var pingReply = ping.Send(settings.TargetHost, settings.Timeout, data, options);
             sw.Stop();
 
@@ -118,6 +134,7 @@ namespace RENSAVIK.Engine.Pingers
             catch (Exception ex)
             {
                 Trace.TraceError("Error during ping. {0}", ex.Message);
+                rawCapturedIcmp = new PingPacket(null, 0, DateTime.Now, PingStatus.Failed, false, null, null, null);
             }
             finally
             {

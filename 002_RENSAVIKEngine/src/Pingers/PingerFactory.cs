@@ -11,7 +11,7 @@ namespace RENSAVIK.Engine.Pingers
         /// <summary>
         /// The locker.
         /// </summary>
-        private readonly object _locker = new object();
+        private static readonly object _locker = new object();
 
         /// <summary>
         /// The pingers.

@@ -22,13 +22,13 @@ namespace RENSAVIK.Engine.Pingers
 
             if (settings.UseRandomDestinationPort)
             {
-                var randomPort = (ushort)(new Random().Next(32525, 64000));
+                var randomPort = GetRandomPort();
                 ss.DestinationPort = randomPort;
             }
             
             if (settings.UseRandomSourcePort)
             {
-                var randomSrcPort = (ushort)(new Random().Next(32525, 64000));
+                var randomSrcPort = GetRandomPort();
                 ss.SourcePort = randomSrcPort;
             }
             

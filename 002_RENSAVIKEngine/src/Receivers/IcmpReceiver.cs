@@ -168,8 +168,8 @@ namespace RENSAVIK.Engine.Receivers
                             bool isMyPacket = CheckIsPacketMy(responsePairs[i].PacketData, responsePacket);
                             if (isMyPacket)
                             {
-                                responsePairs[i].Response = responsePacket;
                                 responsePacket.IsDestinationReached = CheckIsDestinationReached(true, responsePacket);
+                                responsePairs[i].Response = responsePacket;
                             }
                         }
                     }
