@@ -296,7 +296,7 @@ namespace RENSAVIK.UI.Main.RouteStats
           }
           else if (index < this.Nodes.Count)
           {            
-            while (this.Nodes.Count > index && (this.Nodes[index].Hop == node.Hop))
+            while (this.Nodes.Count > index && (this.Nodes[index].Hop == node.Hop) && this.Nodes[index] is UIExpandedHostInfo)
             {
               this.Nodes.RemoveAt(index);
             }
