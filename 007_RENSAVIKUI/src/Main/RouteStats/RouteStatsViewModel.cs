@@ -1264,7 +1264,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         private string[] GetHosts(IPAddress ipAddress)
         {
             IPHostEntry hostEntry = Dns.GetHostEntry(ipAddress);
-            return hostEntry.Aliases;
+            return new[] { hostEntry.HostName }.Concat(hostEntry.Aliases).ToArray();
         }
 
         private bool CheckXml(XElement xml)
