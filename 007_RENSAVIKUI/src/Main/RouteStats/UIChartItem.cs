@@ -144,7 +144,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private int CompareDouble(double a, double b, double precision)
         {
-            var result = -1;
+            var result = a.CompareTo(b);
             var diff = Math.Abs(a - b);
             if (diff < precision)
                 result = 0;
