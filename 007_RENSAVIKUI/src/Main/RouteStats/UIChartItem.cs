@@ -139,7 +139,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                 return 0;
             if (a != null && b != null)
                 return CompareDouble(a.Value, b.Value, 0.01);
-            return -1;
+            return a == null ? -1 : 1;
         }
 
         private int CompareDouble(double a, double b, double precision)
