@@ -8,7 +8,7 @@ namespace RENSAVIK.TopologyMap.Logic
     {
         public Region(uint id)
         {
-            _startLevel = 0;
+            _startLevel = 1;
             _endLevel = Int32.MaxValue;
             Id = id;
         }
