@@ -67,7 +67,7 @@ namespace RENSAVIK.TopologyMap.Logic
             }
             if (startLevel < 1 || endLevel < 1)
             {
-                throw new AggregateException("Levels should be greater than 1");
+                throw new ArgumentException("Levels should be greater than 1");
             }
         }
     }
