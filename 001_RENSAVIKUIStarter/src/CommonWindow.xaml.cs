@@ -149,7 +149,7 @@ namespace RENSAVIK.UI.Starter
                         }
                         else if (this._currentState == WindowState.Normal)
                         {
-                            windowState = WindowState.Minimized;
+                            windowState = WindowState.Normal;
                         }
 
                         break;
