@@ -140,7 +140,7 @@ namespace RENSAVIK.UI.Starter
 
                         break;
                     case WindowState.Minimized:
-                        windowState = WindowState.Minimized;
+                        windowState = this._currentState;
                         break;
                     case WindowState.Maximized:
                         if (this._currentState == WindowState.Minimized)
