@@ -423,7 +423,7 @@ namespace RENSAVIK.TopologyMap
         private void AddRegion(Region region)
         {
             if (_regionDrawers.Any(p => p.Item == region)) return;
-            // numbered from 1: RegionDrawer colours odd and even numbers, and 0 (its initial value) would leave it unfilled
+            // numbered from 1: RegionDrawer colours odd and even numbers
             var drawer = new RegionDrawer(region, _levelDrawers, _canvas, _regionDrawers.Count + 1, RegionTitleTemplate);
             _regionDrawers.Add(drawer);
             drawer.Update();

@@ -19,7 +19,7 @@ namespace RENSAVIK.TopologyMap.Drawers
         private readonly Canvas _canvas;
         private readonly Rectangle _rectangle;
         private readonly Control _regionTitle;
-        private int _number;
+        private int _number = -1;
 
         private static readonly Brush OddBrush = new SolidColorBrush(OddColor);
         private static readonly Brush EvenBrush = new SolidColorBrush(EvenColor);
