@@ -49,6 +49,7 @@ namespace RENSAVIK.UI.IPASettings
 			catch (Exception ex)
 			{
 				Trace.TraceError("Error in settings saving. {0}", ex.Message);
+				_messageBoxService.ShowError(String.Format("Error in settings saving. {0}", ex.Message));
 			}
 		}
 
