@@ -15,7 +15,7 @@ namespace RENSAVIK.UI.Converters
 
             double sent = (int) values[0];
             double received = (int)values[1];
-            return (received / sent).ToString("P");
+            return sent == 0 ? null : (received / sent).ToString("P");
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
