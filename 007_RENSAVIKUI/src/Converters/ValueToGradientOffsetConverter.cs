@@ -34,7 +34,7 @@ namespace RENSAVIK.UI.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             double v = (int)value;
-            return v / (this.MaxValue - this.MinValue);
+            return (v - this.MinValue) / (this.MaxValue - this.MinValue);
         }
 
         /// <summary>
