@@ -104,7 +104,7 @@ namespace RENSAVIK.TopologyMap.Logic
         public void AddNewTrace()
         {
             var evnt = TraceAdded;
-            if (evnt != null) TraceAdded(this, EventArgs.Empty);
+            if (evnt != null) evnt(this, EventArgs.Empty);
         }
 
         public event EventHandler TraceAdded;
