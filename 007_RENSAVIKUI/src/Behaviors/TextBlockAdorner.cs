@@ -13,6 +13,7 @@ namespace RENSAVIK.UI.Behaviors
             : base(adornedElement)
         {
             _textBlock = new TextBlock {Style = labelStyle, Text =label};
+            AddVisualChild(_textBlock);
         }
 
         protected override Size MeasureOverride(Size constraint)
