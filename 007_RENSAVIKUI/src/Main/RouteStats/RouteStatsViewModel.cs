@@ -1263,7 +1263,22 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private string[] GetHosts(IPAddress ipAddress)
         {
-            IPHostEntry hostEntry = Dns.GetHostEntry(ipAddress);
+            IPHostEntry hostEntry;
+            try
+            {
+                hostEntry = Dns.GetHostEntry(ipAddress);
+            }
+            catch (System.Net.Sockets.SocketException exception)
+            {
+                if (exception.SocketErrorCode != System.Net.Sockets.SocketError.HostNotFound)
+                {
+                    throw;
+                }
+
+                // the address has no PTR record
+                return new string[0];
+            }
+
             return new[] { hostEntry.HostName }.Concat(hostEntry.Aliases).ToArray();
         }
 
