@@ -18,22 +18,6 @@ namespace RENSAVIK.Engine.Pingers
         private ILogger _logger;
 
         /// <summary>
-        /// One generator for the random ports of all pings: generators made in the same tick give the same numbers.
-        /// </summary>
-        private static readonly Random PortRandom = new Random();
-
-        /// <summary>
-        /// Gets a random port for a ping.
-        /// </summary>
-        protected static ushort GetRandomPort()
-        {
-            lock (PortRandom)
-            {
-                return (ushort)PortRandom.Next(32525, 64000);
-            }
-        }
-
-        /// <summary>
         /// Sends the ping.
         /// </summary>
         /// <param name="settings">The sesssion settings.</param>

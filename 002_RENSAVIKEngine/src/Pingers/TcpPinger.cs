@@ -20,13 +20,13 @@ namespace RENSAVIK.Engine.Pingers
 
             if (settings.UseRandomDestinationPort)
             {
-                var randomPort = GetRandomPort();
+                var randomPort = WPcapPacketHelper.GetRandomPort();
                 ss.DestinationPort = randomPort;
             }
 
             if (settings.UseRandomSourcePort)
             {
-                var randomSrcPort = GetRandomPort();
+                var randomSrcPort = WPcapPacketHelper.GetRandomPort();
                 ss.SourcePort = randomSrcPort;
             }            
 

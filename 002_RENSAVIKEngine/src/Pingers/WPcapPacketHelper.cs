@@ -31,6 +31,17 @@ namespace RENSAVIK.Engine.Pingers
         private static int _ipIdentification = new Random().Next(ushort.MaxValue);
 
         /// <summary>
+        /// Gets a random port for a probe from the one generator: generators made in the same tick give the same numbers.
+        /// </summary>
+        public static ushort GetRandomPort()
+        {
+            lock (_locker)
+            {
+                return (ushort)_random.Next(32525, 64000);
+            }
+        }
+
+        /// <summary>
         /// Constructs the Ethernet frame of a TCP (SYN or FIN) or UDP probe.
         /// </summary>
         /// <param name="ttl">The TTL to be set.</param>
