@@ -8,7 +8,7 @@ using RENSAVIK.Infrastructure;
 using RENSAVIK.Model;
 using RENSAVIK.UI.Foundation.Definitions;
 using RENSAVIK.UI.Foundation.Services;
-using RENSAVIK.UI.IPASettings;
+using RENSAVIK.UI.Settings;
 using RENSAVIK.UI.Main.RouteStats;
 using RENSAVIK.UI.Properties;
 

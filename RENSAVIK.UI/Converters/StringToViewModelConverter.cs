@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
 using RENSAVIK.UI.Foundation.Definitions;
-using RENSAVIK.UI.IPASettings.Thresholds;
+using RENSAVIK.UI.Settings.Thresholds;
 
 namespace RENSAVIK.UI.Converters
 {

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using RENSAVIK.Foundation.Definitions;
 using RENSAVIK.UI.Foundation.Definitions;
-using RENSAVIK.UI.IPASettings;
-using RENSAVIK.UI.IPASettings.Thresholds;
-using RENSAVIK.UI.IPASettings.WhoisSource;
+using RENSAVIK.UI.Settings;
+using RENSAVIK.UI.Settings.Thresholds;
+using RENSAVIK.UI.Settings.WhoisSource;
 
 namespace RENSAVIK.UI.DesignViewModels
 {

@@ -5,7 +5,7 @@ using RENSAVIK.UI.Main.RouteStats.ThresholdOptions;
 using RENSAVIK.UI.Properties;
 using RENSAVIK.UI.Foundation;
 
-namespace RENSAVIK.UI.IPASettings.Thresholds
+namespace RENSAVIK.UI.Settings.Thresholds
 {
     public partial class ThresholdsSettingsView : UserControl
     {

@@ -5,14 +5,14 @@ using GalaSoft.MvvmLight.Messaging;
 using RENSAVIK.UI.Foundation.Definitions;
 using RENSAVIK.UI.Foundation.Messages;
 using RENSAVIK.UI.Foundation.Services;
-using RENSAVIK.UI.IPASettings.Thresholds;
-using RENSAVIK.UI.IPASettings.WhoisSource;
+using RENSAVIK.UI.Settings.Thresholds;
+using RENSAVIK.UI.Settings.WhoisSource;
 using RENSAVIK.Foundation.BaseObjects;
 using RENSAVIK.Foundation.Definitions;
 using System.Collections.Generic;
 using System.Windows.Input;
 
-namespace RENSAVIK.UI.IPASettings
+namespace RENSAVIK.UI.Settings
 {
 	internal class RENSAVIKSettingsViewModel
 	{

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace RENSAVIK.UI.IPASettings
+namespace RENSAVIK.UI.Settings
 {
     /// <summary>
     /// Interaction logic for RENSAVIKSettingsView.xaml: the settings dialog (thresholds, whois source).

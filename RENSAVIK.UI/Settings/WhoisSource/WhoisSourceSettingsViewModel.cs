@@ -4,7 +4,7 @@ using RENSAVIK.Foundation.ComponentSettings;
 using RENSAVIK.Foundation.Definitions;
 using RENSAVIK.UI.Foundation.Definitions;
 
-namespace RENSAVIK.UI.IPASettings.WhoisSource
+namespace RENSAVIK.UI.Settings.WhoisSource
 {
     /// <summary>
     /// Whois source setting view model.

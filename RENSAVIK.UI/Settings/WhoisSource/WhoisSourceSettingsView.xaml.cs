@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 
 
-namespace RENSAVIK.UI.IPASettings.WhoisSource
+namespace RENSAVIK.UI.Settings.WhoisSource
 {
     public partial class WhoisSourceSettingsView : UserControl
     {

@@ -3,7 +3,7 @@ using RENSAVIK.Foundation.BaseObjects;
 using RENSAVIK.Foundation.Definitions;
 using RENSAVIK.UI.Foundation.Definitions;
 
-namespace RENSAVIK.UI.IPASettings.Thresholds
+namespace RENSAVIK.UI.Settings.Thresholds
 {
     /// <summary>
     /// Thresholds setting view model.
