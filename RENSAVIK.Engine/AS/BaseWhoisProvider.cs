@@ -49,7 +49,7 @@ namespace RENSAVIK.Engine.AS
         {
             StringBuilder response = new StringBuilder();
 
-            using TcpClient tcpcWhois = new TcpClient(whoisServer, 43);
+            using TcpClient tcpcWhois = new TcpClient(whoisServer, Constants.UI.WhoisPort);
             NetworkStream nsWhois = tcpcWhois.GetStream();
 
             var bsWhois = new System.IO.BufferedStream(nsWhois);

@@ -32,7 +32,7 @@ namespace RENSAVIK.Engine.Pingers
 
             if (settings.UseDefaultDestinationPort)
             {
-                ushort defaultPort = 80;
+                ushort defaultPort = Constants.UI.TcpDestinationPort;
                 ss.DestinationPort = defaultPort;
             }
             

@@ -34,7 +34,7 @@ namespace RENSAVIK.Engine.Pingers
             
             if (settings.UseDefaultDestinationPort)
             {
-                ushort defaultPort = 33434;
+                ushort defaultPort = Constants.UI.UdpDestinationPort;
                 ss.DestinationPort = defaultPort;
             }
 

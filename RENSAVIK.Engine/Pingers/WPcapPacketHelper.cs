@@ -37,7 +37,7 @@ namespace RENSAVIK.Engine.Pingers
         {
             lock (_locker)
             {
-                return (ushort)_random.Next(32525, 64000);
+                return (ushort)_random.Next(Constants.UI.MinSourcePort, Constants.UI.MaxSourcePort);
             }
         }
 
