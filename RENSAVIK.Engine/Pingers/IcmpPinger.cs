@@ -22,8 +22,7 @@ namespace RENSAVIK.Engine.Pingers
         /// <returns>The ping packet.</returns>
         public PingPacket DoPing(SessionSettings settings, int currentTtl, ILogger logger)
         {
-            var pingResult = ProcessPing(settings, currentTtl, logger);
-            return pingResult;
+            return ProcessPing(settings, currentTtl, logger);
         }
 
         /// <summary>

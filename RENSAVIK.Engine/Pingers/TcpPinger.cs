@@ -20,24 +20,20 @@ namespace RENSAVIK.Engine.Pingers
 
             if (settings.UseRandomDestinationPort)
             {
-                var randomPort = WPcapPacketHelper.GetRandomPort();
-                ss.DestinationPort = randomPort;
+                ss.DestinationPort = WPcapPacketHelper.GetRandomPort();
             }
 
             if (settings.UseRandomSourcePort)
             {
-                var randomSrcPort = WPcapPacketHelper.GetRandomPort();
-                ss.SourcePort = randomSrcPort;
+                ss.SourcePort = WPcapPacketHelper.GetRandomPort();
             }            
 
             if (settings.UseDefaultDestinationPort)
             {
-                ushort defaultPort = Constants.UI.TcpDestinationPort;
-                ss.DestinationPort = defaultPort;
+                ss.DestinationPort = Constants.UI.TcpDestinationPort;
             }
             
-            var pingResult = ProcessPing(ss, currentTtl, logger);
-            return pingResult;
+            return ProcessPing(ss, currentTtl, logger);
         }
     }
 }

@@ -22,24 +22,20 @@ namespace RENSAVIK.Engine.Pingers
 
             if (settings.UseRandomDestinationPort)
             {
-                var randomPort = WPcapPacketHelper.GetRandomPort();
-                ss.DestinationPort = randomPort;
+                ss.DestinationPort = WPcapPacketHelper.GetRandomPort();
             }
             
             if (settings.UseRandomSourcePort)
             {
-                var randomSrcPort = WPcapPacketHelper.GetRandomPort();
-                ss.SourcePort = randomSrcPort;
+                ss.SourcePort = WPcapPacketHelper.GetRandomPort();
             }
             
             if (settings.UseDefaultDestinationPort)
             {
-                ushort defaultPort = Constants.UI.UdpDestinationPort;
-                ss.DestinationPort = defaultPort;
+                ss.DestinationPort = Constants.UI.UdpDestinationPort;
             }
 
-            var pingResult = ProcessPing(ss, currentTtl, logger);
-            return pingResult;
+            return ProcessPing(ss, currentTtl, logger);
         }
 
         public void Dispose()
