@@ -26,85 +26,67 @@ namespace RENSAVIK.Engine.Pingers
         public IPAddress GetDestinationIp ()
         {
 
-            var ip = new IPAddress(IpHeader
+            return new IPAddress(IpHeader
                 .Skip(16)
                 .Take(4)
                 .ToArray());
-
-            return ip;
         }
 
         public IPAddress GetLocalIp()
         {
-            var ip = new IPAddress(IpHeader
+            return new IPAddress(IpHeader
                 .Skip(12)
                 .Take(4)
                 .ToArray());
-
-            return ip;
         }
 
         public ushort GetIpIdentification()
         {
-            var id = BitConverter
+            return BitConverter
                 .ToUInt16(IpHeader.Skip(4).Take(2)
                     .Reverse().ToArray(), 0);
-
-            return id;
         }
 
         public ProtocolType GetIpIncapsulatedProtocolType()
         {
             var protocolType = IpHeader.Skip(9).Take(1).ToArray()[0];
-            var type = (ProtocolType)protocolType;
 
-            return type;
+            return (ProtocolType)protocolType;
         }
 
         public UInt16 GetTcpSourcePort()
         {
-            var port = BitConverter.ToUInt16(Data.Take(2).Reverse().ToArray(), 0);
-
-            return port;
+            return BitConverter.ToUInt16(Data.Take(2).Reverse().ToArray(), 0);
         }
 
         public UInt16 GetTcpDestinationPort()
         {
-            var port = BitConverter.ToUInt16(Data.Skip(2).Take(2).Reverse().ToArray(), 0);
-            return port;
+            return BitConverter.ToUInt16(Data.Skip(2).Take(2).Reverse().ToArray(), 0);
         }
 
         public UInt32 GetTcpSequenceNumber()
         {
-            var seqNumber = BitConverter.ToUInt32(Data.Skip(4).Take(4).Reverse().ToArray(), 0);
-            return seqNumber;
+            return BitConverter.ToUInt32(Data.Skip(4).Take(4).Reverse().ToArray(), 0);
         }
 
         public UInt32 GetTcpAcknowledgementNumber()
         {
-            var ackNumber = BitConverter.ToUInt32(Data.Skip(8).Take(4).Reverse().ToArray(), 0);
-            return ackNumber;
+            return BitConverter.ToUInt32(Data.Skip(8).Take(4).Reverse().ToArray(), 0);
         }
 
         public UInt16 GetUdpSourcePort()
         {
-            var port = BitConverter.ToUInt16(Data.Take(2).Reverse().ToArray(), 0);
-
-            return port;
+            return BitConverter.ToUInt16(Data.Take(2).Reverse().ToArray(), 0);
         }
 
         public UInt16 GetUdpDestinationPort()
         {
-            var port = BitConverter.ToUInt16(Data.Skip(2).Take(2).Reverse().ToArray(), 0);
-
-            return port;
+            return BitConverter.ToUInt16(Data.Skip(2).Take(2).Reverse().ToArray(), 0);
         }
 
         public UInt32 GetUdpCheckSum()
         {
-            var checkSum = BitConverter.ToUInt16(Data.Skip(6).Take(2).Reverse().ToArray(), 0);
-
-            return checkSum;
+            return BitConverter.ToUInt16(Data.Skip(6).Take(2).Reverse().ToArray(), 0);
         }
     }
 
