@@ -149,12 +149,10 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         {
             try
             {
-                var device = CaptureDeviceHelper.GetDeviceByMacAddress((DeviceMac));
+                var device = CaptureDeviceHelper.GetDeviceByMacAddress(DeviceMac);
                 PCapDevice = device;
-                var ip = CaptureDeviceHelper.GetDeviceIpAddress(device);
-                DeviceIP = ip;
-                ip = GetGatewayIp(device);
-                GatewayIP = ip;
+                DeviceIP = CaptureDeviceHelper.GetDeviceIpAddress(device);
+                GatewayIP = GetGatewayIp(device);
             }
             catch(Exception e)
             {
@@ -210,8 +208,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
 
         private IPAddress GetGatewayIp(ICaptureDevice device)
         {
-            var gateway = ((PcapDevice)device).Interface.GatewayAddresses.FirstOrDefault();
-            return gateway;
+            return ((PcapDevice)device).Interface.GatewayAddresses.FirstOrDefault();
         }
 
         #endregion
