@@ -33,8 +33,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         private bool IsItemFresh(KeyValuePair<ARPItem, DateTime> arpItem)
         {
             var reactDateTime = DateTime.Now - _timeSpanForArpTable;
-            bool result = DateTime.Compare(arpItem.Value, reactDateTime) > 0;
-            return result;
+            return DateTime.Compare(arpItem.Value, reactDateTime) > 0;
         }
 
         public PhysicalAddress GetMacByIP(IPAddress ipAddress)

@@ -22,15 +22,13 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         public static extern int GetBestInterface(UInt32 DestAddr, out UInt32 BestIfIndex);
         public static PhysicalAddress GetMacByDestination(IPAddress destination)
         {
-            IPAddress dstAddress = destination;
-            byte[] baDstAddress = dstAddress.GetAddressBytes();
+            byte[] baDstAddress = destination.GetAddressBytes();
             UInt32 uDstAddress = System.BitConverter.ToUInt32(baDstAddress, 0);
             UInt32 ifIndex = UInt32.MaxValue;
             GetBestInterface(uDstAddress, out ifIndex);
             if (ifIndex != UInt32.MaxValue)
             {
-                var address = GetInterfaceMacByNumber(ifIndex);
-                return address;
+                return GetInterfaceMacByNumber(ifIndex);
             }
             else
                 return null;
