@@ -102,9 +102,7 @@ namespace RENSAVIK.Engine.Receivers
                     Thread.Sleep(WaitStepTimeout);
                 }
 
-                var pingPacket = AnalyzeResponse(responsePair, startTime);                
-                                
-                return pingPacket;
+                return AnalyzeResponse(responsePair, startTime);
             }
             catch (Exception)
             {

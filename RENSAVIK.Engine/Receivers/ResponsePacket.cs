@@ -40,8 +40,7 @@ namespace RENSAVIK.Engine.Receivers
             get {
                 if (_packetType == ProtocolType.Icmp)
                 {
-                    var icmpPacket = (IcmpV4Packet)_wpDataPacket;
-                    return icmpPacket.TypeCode;
+                    return ((IcmpV4Packet)_wpDataPacket).TypeCode;
                 }
                 else
                     throw new NotSupportedException();
