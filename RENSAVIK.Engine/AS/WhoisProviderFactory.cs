@@ -19,13 +19,11 @@ namespace RENSAVIK.Engine.AS
         public IWhoisProvider CreateWhoisProvider(ASResolverSettings settings)
         {
             var whoisProviderType = settings.SourceType;
-            BaseWhoisProvider provider;
             lock (_providers)
             {
                 if (!_providers.ContainsKey(whoisProviderType))
                 {
-                    provider = CreateWhoisProvider(whoisProviderType);
-                    _providers.Add(whoisProviderType, provider);
+                    _providers.Add(whoisProviderType, CreateWhoisProvider(whoisProviderType));
                 }
 
                 return _providers[whoisProviderType];
