@@ -157,7 +157,7 @@ namespace RENSAVIK.Engine.Receivers
                             .Skip(8)
                             .Take(1)
                             .ToArray()[0];
-                        _icmpIpTtl = (int)metaByte;
+                        _icmpIpTtl = metaByte;
                     }
                 }
                 else
