@@ -132,11 +132,11 @@ namespace RENSAVIK.Engine.Receivers
                 {
                     if (_icmpIpProto == ProtocolType.IPv6NoNextHeader)
                     {
-                        var lpnMetaByte = _wpDataPacket.PayloadData
+                        var protocolByte = _wpDataPacket.PayloadData
                             .Skip(9)
                             .Take(1)
                             .ToArray()[0];
-                        _icmpIpProto = (ProtocolType)lpnMetaByte;
+                        _icmpIpProto = (ProtocolType)protocolByte;
                     }
                 }
                 else
@@ -153,11 +153,11 @@ namespace RENSAVIK.Engine.Receivers
                 {
                     if (_icmpIpTtl == -1)
                     {
-                        var metaByte = _wpDataPacket.PayloadData
+                        var ttlByte = _wpDataPacket.PayloadData
                             .Skip(8)
                             .Take(1)
                             .ToArray()[0];
-                        _icmpIpTtl = metaByte;
+                        _icmpIpTtl = ttlByte;
                     }
                 }
                 else
