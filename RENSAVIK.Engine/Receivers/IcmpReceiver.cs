@@ -179,19 +179,19 @@ namespace RENSAVIK.Engine.Receivers
             }
         }
 
-        private PingStatus ConvertIcmpCodeToPingStatus(IcmpV4TypeCode iCMPv4TypeCodes)
+        private PingStatus ConvertIcmpCodeToPingStatus(IcmpV4TypeCode typeCode)
         {
             const int destinationUnreachableType = 3;
             const int lastDestinationUnreachableCode = 15;
 
-            switch (iCMPv4TypeCodes)
+            switch (typeCode)
             {                
                 case IcmpV4TypeCode.UnreachablePort:
                 case IcmpV4TypeCode.TimeExceeded:
                     return PingStatus.Success;
                 default:
-                    var icmpType = (ushort)iCMPv4TypeCodes >> 8;
-                    var icmpCode = (ushort)iCMPv4TypeCodes & 0xFF;
+                    var icmpType = (ushort)typeCode >> 8;
+                    var icmpCode = (ushort)typeCode & 0xFF;
                     return icmpType == destinationUnreachableType && icmpCode <= lastDestinationUnreachableCode
                         ? PingStatus.DestinationUnreachable
                         : PingStatus.Unsuccessful;
