@@ -68,14 +68,14 @@ namespace RENSAVIK.Engine.Pingers
             sw.Stop();
 
             var status = ConvertPingReplyStatusToPingStatus(pingReply);
-            var result = CheckIsDestinationReachedByIPStatus(pingReply);
+            var isDestinationReached = CheckIsDestinationReachedByIPStatus(pingReply);
             
             return new PingPacket(
               pingReply.Address,
               sw.ElapsedMilliseconds,
               DateTime.Now,
               status,
-              result,
+              isDestinationReached,
               null,
               null,
               null
@@ -99,7 +99,7 @@ namespace RENSAVIK.Engine.Pingers
             }
 
             IcmpReceiver receiver = null;
-            PingPacket rawCapturedIcmp = null;
+            PingPacket pingReply = null;
             try
             {
                 receiver = ReceiverFactory.Instance.GetReceiver(hostTraceTo);
@@ -112,13 +112,13 @@ namespace RENSAVIK.Engine.Pingers
                     var data = WPcapPacketHelper.ConstructPingPacket(currentTTL, deviceMac, hostTraceTo, gatewayIP, settings);
 
                     _logger.AddMessage(Resources.TcpOrUdpPingerDoPingSentFormat, currentTTL, settings.SourcePort, settings.DestinationPort, settings.Interface);
-                    rawCapturedIcmp = receiver.SendPacketAndWaitForResponse(data, settings.Timeout);
+                    pingReply = receiver.SendPacketAndWaitForResponse(data, settings.Timeout);
                 }
             }
             catch (Exception ex)
             {
                 Trace.TraceError("Error during ping. {0}", ex.Message);
-                rawCapturedIcmp = new PingPacket(null, 0, DateTime.Now, PingStatus.Failed, false, null, null, null);
+                pingReply = new PingPacket(null, 0, DateTime.Now, PingStatus.Failed, false, null, null, null);
             }
             finally
             {
@@ -128,7 +128,7 @@ namespace RENSAVIK.Engine.Pingers
                 }
             }
 
-            return rawCapturedIcmp;
+            return pingReply;
         }
 
         /// <summary>
@@ -185,13 +185,13 @@ namespace RENSAVIK.Engine.Pingers
             return result;
         }
 
-        private bool CheckIsDestinationReachedByIPStatus(PingReply pr)
+        private bool CheckIsDestinationReachedByIPStatus(PingReply pingReply)
         {
-            var result = pr.Status == IPStatus.Success;
+            var result = pingReply.Status == IPStatus.Success;
 
             if (!result)
             {
-                switch (pr.Status)
+                switch (pingReply.Status)
                 {
                     case IPStatus.Success:                        // IP Status = Success
                     case IPStatus.DestinationNetworkUnreachable:  // IP Status = DestinationNetworkUnreachable
@@ -211,17 +211,17 @@ namespace RENSAVIK.Engine.Pingers
             return result;
         }
 
-        private PingStatus ConvertPingReplyStatusToPingStatus(PingReply pr)
+        private PingStatus ConvertPingReplyStatusToPingStatus(PingReply pingReply)
         {
             var result = PingStatus.Failed;
 
-            if (pr == null)
+            if (pingReply == null)
             {
                 result = PingStatus.Failed;
             }
             else
             {
-                switch (pr.Status)
+                switch (pingReply.Status)
                 {
                     case IPStatus.Success:                        // IP Status = Success
                     case IPStatus.DestinationPortUnreachable:     // IP Status = DestinationPortUnreachable
