@@ -16,24 +16,24 @@ namespace RENSAVIK.Engine.Pingers
 
         public PingPacket DoPing(SessionSettings settings, int currentTtl, ILogger logger)
         {
-            var ss = settings.Clone();
+            var probeSettings = settings.Clone();
 
             if (settings.UseRandomDestinationPort)
             {
-                ss.DestinationPort = WPcapPacketHelper.GetRandomPort();
+                probeSettings.DestinationPort = WPcapPacketHelper.GetRandomPort();
             }
 
             if (settings.UseRandomSourcePort)
             {
-                ss.SourcePort = WPcapPacketHelper.GetRandomPort();
+                probeSettings.SourcePort = WPcapPacketHelper.GetRandomPort();
             }            
 
             if (settings.UseDefaultDestinationPort)
             {
-                ss.DestinationPort = Constants.UI.TcpDestinationPort;
+                probeSettings.DestinationPort = Constants.UI.TcpDestinationPort;
             }
             
-            return ProcessPing(ss, currentTtl, logger);
+            return ProcessPing(probeSettings, currentTtl, logger);
         }
     }
 }

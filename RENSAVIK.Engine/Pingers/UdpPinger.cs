@@ -18,24 +18,24 @@ namespace RENSAVIK.Engine.Pingers
         /// <returns>The <see cref="PingPacket"/>.</returns>
         public PingPacket DoPing(SessionSettings settings, int currentTtl, ILogger logger)
         {
-            var ss = settings.Clone();
+            var probeSettings = settings.Clone();
 
             if (settings.UseRandomDestinationPort)
             {
-                ss.DestinationPort = WPcapPacketHelper.GetRandomPort();
+                probeSettings.DestinationPort = WPcapPacketHelper.GetRandomPort();
             }
             
             if (settings.UseRandomSourcePort)
             {
-                ss.SourcePort = WPcapPacketHelper.GetRandomPort();
+                probeSettings.SourcePort = WPcapPacketHelper.GetRandomPort();
             }
             
             if (settings.UseDefaultDestinationPort)
             {
-                ss.DestinationPort = Constants.UI.UdpDestinationPort;
+                probeSettings.DestinationPort = Constants.UI.UdpDestinationPort;
             }
 
-            return ProcessPing(ss, currentTtl, logger);
+            return ProcessPing(probeSettings, currentTtl, logger);
         }
 
         public void Dispose()
