@@ -13,10 +13,10 @@ namespace RENSAVIK.Engine.WinPcapHelpers
     public static class CaptureDeviceHelper
     {
         static Dictionary<PhysicalAddress, ICaptureDevice> _devices = new Dictionary<PhysicalAddress, ICaptureDevice>();
-        static Dictionary<IPAddress, ICaptureDevice> _diviceToTargetIp = new Dictionary<IPAddress, ICaptureDevice>();
+        static Dictionary<IPAddress, ICaptureDevice> _deviceToTargetIp = new Dictionary<IPAddress, ICaptureDevice>();
         static List<NetworkDevice> _networkDevices = new List<NetworkDevice>();
 
-        static readonly object devLocer = new object();
+        static readonly object _devicesLocker = new object();
 
         [DllImport("iphlpapi.dll", CharSet = CharSet.Auto)]
         public static extern int GetBestInterface(UInt32 DestAddr, out UInt32 BestIfIndex);
@@ -38,11 +38,11 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         {
             PhysicalAddress result = null;
             var interfaces = NetworkInterface.GetAllNetworkInterfaces();
-            var interfcae = interfaces.Where(i => i.Supports(NetworkInterfaceComponent.IPv4) && i.GetIPProperties().GetIPv4Properties().Index == deviceNumber).FirstOrDefault();
+            var networkInterface = interfaces.Where(i => i.Supports(NetworkInterfaceComponent.IPv4) && i.GetIPProperties().GetIPv4Properties().Index == deviceNumber).FirstOrDefault();
 
-            if (interfcae != null)
+            if (networkInterface != null)
             {
-                result = interfcae.GetPhysicalAddress();
+                result = networkInterface.GetPhysicalAddress();
             }
 
             return result;
@@ -78,7 +78,7 @@ namespace RENSAVIK.Engine.WinPcapHelpers
         public static ICaptureDevice GetDeviceByMacAddress(PhysicalAddress mac)
         {
             ICaptureDevice result = null;
-            lock (devLocer)
+            lock (_devicesLocker)
             {
                 if (!_devices.TryGetValue(mac, out result))
                 {
