@@ -32,8 +32,8 @@ namespace RENSAVIK.Engine.WinPcapHelpers
 
         private bool IsItemFresh(KeyValuePair<ARPItem, DateTime> arpItem)
         {
-            var reactDateTime = DateTime.Now - _timeSpanForArpTable;
-            return DateTime.Compare(arpItem.Value, reactDateTime) > 0;
+            var oldestFreshStamp = DateTime.Now - _timeSpanForArpTable;
+            return DateTime.Compare(arpItem.Value, oldestFreshStamp) > 0;
         }
 
         public PhysicalAddress GetMacByIP(IPAddress ipAddress)
