@@ -308,7 +308,7 @@ namespace RENSAVIK.Engine.Receivers
             return filter;
         }
 
-        private int CalculateRaundTripTime(RawCapture reply, DateTime startTime)
+        private int CalculateRoundTripTime(RawCapture reply, DateTime startTime)
         {
             var time = -1;
                 if (reply != null)
