@@ -123,13 +123,13 @@ namespace RENSAVIK.UI.Foundation.Definitions
             }
 
             int number;
-            bool flag;
+            bool enabled;
             Color color;
             if (int.TryParse(Read(xml, LowLatencyChangeArgs), NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) LowLatency = number;
             if (int.TryParse(Read(xml, HighLatencyChangeArgs), NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) HighLatency = number;
             if (int.TryParse(Read(xml, LossValueChangeArgs), NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) LossValue = number;
-            if (bool.TryParse(Read(xml, IsLatencyEnabledChangeArgs), out flag)) IsLatencyEnabled = flag;
-            if (bool.TryParse(Read(xml, IsLossEnabledChangeArgs), out flag)) IsLossEnabled = flag;
+            if (bool.TryParse(Read(xml, IsLatencyEnabledChangeArgs), out enabled)) IsLatencyEnabled = enabled;
+            if (bool.TryParse(Read(xml, IsLossEnabledChangeArgs), out enabled)) IsLossEnabled = enabled;
             if (TryParseColor(Read(xml, LowColorChangeArgs), out color)) LowColor = color;
             if (TryParseColor(Read(xml, MediumColorChangeArgs), out color)) MediumColor = color;
             if (TryParseColor(Read(xml, HighColorChangeArgs), out color)) HighColor = color;
