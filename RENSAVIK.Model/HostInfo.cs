@@ -74,8 +74,8 @@ namespace RENSAVIK.Model
             if (PacketsReceived != null && LastRtt != null && AverageRtt != null && StandardDeviationRtt != null)
             {
                 int n = PacketsReceived.Value - 1;
-                double pow = (n * Math.Pow(StandardDeviationRtt.Value, 2) + Math.Pow(LastRtt.Value - AverageRtt.Value, 2) * (n + 1) / Math.Max(n, 1)) / (n + 1);
-                result = Math.Sqrt(pow);
+                double variance = (n * Math.Pow(StandardDeviationRtt.Value, 2) + Math.Pow(LastRtt.Value - AverageRtt.Value, 2) * (n + 1) / Math.Max(n, 1)) / (n + 1);
+                result = Math.Sqrt(variance);
             }
 
             return result;
