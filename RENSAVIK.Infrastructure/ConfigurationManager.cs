@@ -36,8 +36,7 @@ namespace RENSAVIK.Infrastructure
 
 		public void SetConfiguration<T>(T componentSetting) where T : class, IComponentSetting, new()
 		{
-			var key = GetKey<T>();
-			SetConfiguration(key, componentSetting.SettingsXml);
+			SetConfiguration(GetKey<T>(), componentSetting.SettingsXml);
 		}
 
 		public T GetConfiguration<T>() where T : class, IComponentSetting, new()
@@ -182,8 +181,7 @@ namespace RENSAVIK.Infrastructure
 			else
 			{
 				result = new XElement(ComponentSettingNode);
-				var keyAttribute = new XAttribute(KeyAttributeName, key);
-				result.Add(keyAttribute);
+				result.Add(new XAttribute(KeyAttributeName, key));
 				_settings.Add(result);
 			}
 

@@ -26,8 +26,7 @@ namespace RENSAVIK.Infrastructure
         {
             byte[] byteArray = File.ReadAllBytes(fileName);
             MemoryStream stream = new MemoryStream(byteArray);
-            StreamReader reader = new StreamReader(stream);
-            return reader;
+            return new StreamReader(stream);
         }
 
 		public bool Exists(string fileName)
