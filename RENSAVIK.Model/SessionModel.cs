@@ -69,16 +69,16 @@ namespace RENSAVIK.Model
         
         private void RaiseTraceAddedEvent(ITracert tracert)
         {
-            EventHandler<ItemEventArgs<ITracert>> tempEvent = TraceAdded;
-            if (tempEvent != null)
-                tempEvent(this, new ItemEventArgs<ITracert>(tracert));
+            EventHandler<ItemEventArgs<ITracert>> handler = TraceAdded;
+            if (handler != null)
+                handler(this, new ItemEventArgs<ITracert>(tracert));
         }
         
         private void RaiseHopAddedEvent(TraceHop hop)
         {
-            EventHandler<ItemEventArgs<TraceHop>> tempEvent = HopAdded;
-            if (tempEvent != null)
-                tempEvent(this, new ItemEventArgs<TraceHop>(hop));
+            EventHandler<ItemEventArgs<TraceHop>> handler = HopAdded;
+            if (handler != null)
+                handler(this, new ItemEventArgs<TraceHop>(hop));
         }
 
         public SessionSettings Settings { get; private set; }
