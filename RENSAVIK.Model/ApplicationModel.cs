@@ -48,8 +48,8 @@ namespace RENSAVIK.Model
 
         private void HandleSessionStatusChanged(object sender, ItemEventArgs<SessionStatus> e)
         {
-            var allOtherStopped = _sessions.All(p => p.Status == SessionStatus.Stopped);
-            if (allOtherStopped)
+            var allStopped = _sessions.All(p => p.Status == SessionStatus.Stopped);
+            if (allStopped)
             {
                 ReceiverFactory.Instance.StopAllReceivers();
             }
