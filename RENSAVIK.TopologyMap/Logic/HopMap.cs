@@ -47,8 +47,7 @@ namespace RENSAVIK.TopologyMap.Logic
         {
             lock (_locker)
             {
-                bool hasEdges = HasEdge(first, second);
-                if (!hasEdges)
+                if (!HasEdge(first, second))
                 {
                     var edge = new Edge(first, second);
                     _edges.Add(edge);
@@ -64,8 +63,7 @@ namespace RENSAVIK.TopologyMap.Logic
 
         public void RemoveEdge(Vertice first, Vertice second)
         {
-            Edge edge = GetEdge(first, second);
-            RemoveEdge(edge);
+            RemoveEdge(GetEdge(first, second));
         }
 
         public event EventHandler<ItemEventArgs<Edge>> EdgeAdded;
@@ -125,9 +123,8 @@ namespace RENSAVIK.TopologyMap.Logic
 
         public event EventHandler RegionsCleared;
 
-        private void RaiseEvent<T>(EventHandler<ItemEventArgs<T>> evnt, T data)
+        private void RaiseEvent<T>(EventHandler<ItemEventArgs<T>> handler, T data)
         {
-            EventHandler<ItemEventArgs<T>> handler = evnt;
             if (handler != null) handler(this, new ItemEventArgs<T>(data));
         }
 
@@ -151,14 +148,12 @@ namespace RENSAVIK.TopologyMap.Logic
 
         private Edge GetEdge(Vertice first, Vertice second)
         {
-            Edge edge = _edges.FirstOrDefault(p => p.First == first && p.Second == second);
-            return edge;
+            return _edges.FirstOrDefault(p => p.First == first && p.Second == second);
         }
 
         private bool HasEdge(Vertice first, Vertice second)
         {
-            bool result = _edges.Any(p => p.First == first && p.Second == second);
-            return result;
+            return _edges.Any(p => p.First == first && p.Second == second);
         }
     }
 }
