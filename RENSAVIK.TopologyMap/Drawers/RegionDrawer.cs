@@ -28,7 +28,7 @@ namespace RENSAVIK.TopologyMap.Drawers
             ControlTemplate controlTemplate)
         {
             _region = region;
-            _region.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(HandleRegionPropertyChangedEvent);
+            _region.PropertyChanged += HandleRegionPropertyChangedEvent;
             _levelDrawers = levelDrawers;
             _canvas = canvas;
             _rectangle = new Rectangle();
@@ -43,7 +43,7 @@ namespace RENSAVIK.TopologyMap.Drawers
 
         private void HandleRegionPropertyChangedEvent(
             object sender,
-            System.ComponentModel.PropertyChangedEventArgs e)
+            PropertyChangedEventArgs e)
         {
             Draw();
         }
@@ -58,8 +58,7 @@ namespace RENSAVIK.TopologyMap.Drawers
             _canvas.Children.Remove(_regionTitle);
             _canvas.Children.Remove(_rectangle);
             _regionTitle.DataContext = null;
-            _region.PropertyChanged -=
-                new System.ComponentModel.PropertyChangedEventHandler(HandleRegionPropertyChangedEvent);
+            _region.PropertyChanged -= HandleRegionPropertyChangedEvent;
         }
 
         public int Number

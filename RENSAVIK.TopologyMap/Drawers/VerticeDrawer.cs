@@ -15,7 +15,7 @@ namespace RENSAVIK.TopologyMap.Drawers
         public VerticeDrawer(Vertice vertice, ControlTemplate controlTemplate, Canvas canvas)
         {
             _vertice = vertice;
-            vertice.ItemChanged += new EventHandler(HandleItemChanged);
+            vertice.ItemChanged += HandleItemChanged;
             _canvas = canvas;
             _control = new Control();
             _control.SetValue(System.Windows.Input.KeyboardNavigation.IsTabStopProperty, false);
@@ -95,7 +95,7 @@ namespace RENSAVIK.TopologyMap.Drawers
         {
             _canvas.Children.Remove(_control);
             _control.DataContext = null;
-            _vertice.ItemChanged -= new EventHandler(HandleItemChanged);
+            _vertice.ItemChanged -= HandleItemChanged;
             RaiseVerticeRemoved();
         }
     }
