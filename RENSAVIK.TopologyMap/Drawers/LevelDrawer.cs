@@ -230,7 +230,7 @@ namespace RENSAVIK.TopologyMap.Drawers
             double oneVerticeCenterPos = oneVerticeAreaHeight / 2;
             foreach (VerticeDrawer drawer in _vertices)
             {
-                drawer.Y = (int)(oneVerticeCenterPos);
+                drawer.Y = (int)oneVerticeCenterPos;
                 oneVerticeCenterPos += oneVerticeAreaHeight;
             }
         }
