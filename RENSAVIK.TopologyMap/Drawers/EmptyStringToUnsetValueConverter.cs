@@ -1,6 +1,6 @@
-using global::System;
-using global::System.Windows;
-using global::System.Windows.Data;
+using System;
+using System.Windows;
+using System.Windows.Data;
 
 namespace RENSAVIK.TopologyMap.Drawers
 {
