@@ -36,18 +36,17 @@ namespace RENSAVIK.UI.Starter.Services
             ContentWindow window;
             if (!this._views.ContainsKey(view))
             {
-                var child = view;
                 window = new ContentWindow
                              {
                                  WindowStartupLocation = WindowStartupLocation.CenterOwner,
                                  ShowInTaskbar = false,
                                  Title = title,
-                                 Content = child,
+                                 Content = view,
                                  SizeToContent = SizeToContent.Manual,
-                                 MinWidth = child.MinWidth + 16,
-                                 MinHeight = child.MinHeight + 40,
-                                 Width = child.MinWidth + 16,
-                                 Height = child.MinHeight + 40,
+                                 MinWidth = view.MinWidth + 16,
+                                 MinHeight = view.MinHeight + 40,
+                                 Width = view.MinWidth + 16,
+                                 Height = view.MinHeight + 40,
                                  Icon = icon,
                                  ResizeMode = ResizeMode.CanResizeWithGrip
                              };
@@ -88,18 +87,17 @@ namespace RENSAVIK.UI.Starter.Services
             FrameworkElement view,
             ImageSource icon = null)
         {
-            var child = view;
             var window = new CommonWindow()
             {
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 ShowInTaskbar = true,
                 Title = title,
-                Content = child,
+                Content = view,
                 SizeToContent = SizeToContent.Manual,
-                MinWidth = child.MinWidth + 16,
-                MinHeight = child.MinHeight + 40,
-                Width = child.MinWidth + 16,
-                Height = child.MinHeight + 40,
+                MinWidth = view.MinWidth + 16,
+                MinHeight = view.MinHeight + 40,
+                Width = view.MinWidth + 16,
+                Height = view.MinHeight + 40,
                 Icon = icon,
                 ResizeMode = ResizeMode.CanResizeWithGrip
             };
@@ -121,7 +119,6 @@ namespace RENSAVIK.UI.Starter.Services
             {
                 throw new Exception("There is no main window in application!");
             }
-            var child = view;
             var window = new CommonWindow()
             {
                 Owner = Application.Current.MainWindow,
@@ -130,7 +127,7 @@ namespace RENSAVIK.UI.Starter.Services
                 WindowStyle = WindowStyle.ToolWindow,
                 ResizeMode = ResizeMode.NoResize,
                 Title = title,
-                Content = child,
+                Content = view,
                 SizeToContent = SizeToContent.WidthAndHeight
             };
             return window.ShowDialog();
