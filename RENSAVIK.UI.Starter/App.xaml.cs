@@ -57,14 +57,14 @@ namespace RENSAVIK.UI.Starter
 
             try
             {
-                string secondmessage = e.ExceptionObject is Exception
+                string exceptionMessage = e.ExceptionObject is Exception
                                            ? (e.ExceptionObject as Exception).Message
                                            : string.Empty;
                 string message = string.Format(
                     "Application crash on {0} \r\n Exception: {1} \r\n \r\n Exception message: {2} \r\n\r\n\r\n",
                     DateTime.Now,
                     e.ExceptionObject.ToString(),
-                    secondmessage);
+                    exceptionMessage);
                 File.AppendAllText("crash.txt", message);
             }
             catch (Exception exc)
