@@ -13,8 +13,6 @@ namespace RENSAVIK.UI.Starter
     using RENSAVIK.UI.Foundation.Services;
     using RENSAVIK.UI.Starter.Services;
 
-    using ITool = RENSAVIK.UI.Foundation.Services.ITool;
-
     /// <summary>
     /// Interaction logic for App.xaml
     /// </summary>
