@@ -27,23 +27,23 @@ namespace RENSAVIK.UI.Starter
         private const int WsMinimizebox = 0x20000;
 
         /// <summary>
-        /// Gets the window long pointer.
+        /// Gets a window long value.
         /// </summary>
         /// <param name="hWnd">The h WND.</param>
         /// <param name="nIndex">Index of the n.</param>
         /// <returns></returns>
         [DllImport("User32.dll", EntryPoint = "GetWindowLong", SetLastError = false)]
-        private static extern int GetWindowLongPtr(IntPtr hWnd, int nIndex);
+        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
 
         /// <summary>
-        /// Sets the window long pointer.
+        /// Sets a window long value.
         /// </summary>
         /// <param name="hWnd">The h WND.</param>
         /// <param name="nIndex">Index of the n.</param>
         /// <param name="dwNewLong">Long of the dw new.</param>
         /// <returns></returns>
         [DllImport("User32.dll", EntryPoint = "SetWindowLong", SetLastError = false)]
-        private static extern int SetWindowLongPtr(IntPtr hWnd, int nIndex, int dwNewLong);
+        private static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
 
         /// <summary>
         /// The locker.
@@ -75,8 +75,8 @@ namespace RENSAVIK.UI.Starter
             lock (this._locker)
             {
                 var hwnd = new WindowInteropHelper(this).Handle;
-                int style = GetWindowLongPtr(hwnd, GwlStyle);
-                SetWindowLongPtr(hwnd, GwlStyle, style & ~WsMinimizebox);
+                int style = GetWindowLong(hwnd, GwlStyle);
+                SetWindowLong(hwnd, GwlStyle, style & ~WsMinimizebox);
             }
         }
     }
