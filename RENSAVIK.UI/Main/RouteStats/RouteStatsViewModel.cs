@@ -319,8 +319,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _traceCount = value;
 
-                    var isValid = CheckInt(TraceCountPropName, value, 1, 10,
-                        String.Format(Resources.RouteStatsViewModelTraceCountRange,1,10));
+                    var isValid = CheckInt(TraceCountPropName, value, Constants.UI.MinTraceCount, Constants.UI.MaxTraceCount,
+                        String.Format(Resources.RouteStatsViewModelTraceCountRange,Constants.UI.MinTraceCount,Constants.UI.MaxTraceCount));
 
                     if (isValid)
                     {
@@ -345,8 +345,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _packetSize = value;
                   
-                    var isValid = CheckInt(PacketSizePropName, value, 0, 1000, 
-                        String.Format(Resources.RouteStatsViewModelPacketSizeRange, 0, 1000));
+                    var isValid = CheckInt(PacketSizePropName, value, Constants.UI.MinPacketSize, Constants.UI.MaxPacketSize, 
+                        String.Format(Resources.RouteStatsViewModelPacketSizeRange, Constants.UI.MinPacketSize, Constants.UI.MaxPacketSize));
                     
                     if (isValid)
                     {
@@ -370,8 +370,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _timeout = value;
 
-                    var isValid = CheckInt(TimeoutPropName, value, 100, 100000,
-                        String.Format(Resources.RouteStatsViewModelWrongTimeoutRange, 100, 100000));
+                    var isValid = CheckInt(TimeoutPropName, value, Constants.UI.MinTimeout, Constants.UI.MaxTimeout,
+                        String.Format(Resources.RouteStatsViewModelWrongTimeoutRange, Constants.UI.MinTimeout, Constants.UI.MaxTimeout));
                     
                     if (isValid)
                     {
@@ -395,8 +395,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _ttl = value;
                     
-                    var isValid = CheckInt(TTLPropName, value, 1, 100,
-                        String.Format(Resources.RouteStatsViewModelTTLRange, 1, 100));
+                    var isValid = CheckInt(TTLPropName, value, Constants.UI.MinTTL, Constants.UI.MaxTTL,
+                        String.Format(Resources.RouteStatsViewModelTTLRange, Constants.UI.MinTTL, Constants.UI.MaxTTL));
                     
                     if (isValid)
                     {
@@ -515,8 +515,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _pingsPerTtl = value;
 
-                    bool isValid = CheckInt(PingsPerTtlPropName, value, 1, 10,
-                        String.Format(Resources.RouteStatsViewModelPingsPerTtlRange, 1, 10));
+                    bool isValid = CheckInt(PingsPerTtlPropName, value, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPetTtl,
+                        String.Format(Resources.RouteStatsViewModelPingsPerTtlRange, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPetTtl));
 
                     if (isValid)
                     {
@@ -662,23 +662,23 @@ namespace RENSAVIK.UI.Main.RouteStats
             }
         }  
 
-        public int MinPacketSize { get { return 0; } }
-        public int MaxPacketSize { get { return 1000; } }
+        public int MinPacketSize { get { return Constants.UI.MinPacketSize; } }
+        public int MaxPacketSize { get { return Constants.UI.MaxPacketSize; } }
 
-        public int MinTTL { get { return 1; } }
-        public int MaxTTL { get { return 100; } }
+        public int MinTTL { get { return Constants.UI.MinTTL; } }
+        public int MaxTTL { get { return Constants.UI.MaxTTL; } }
 
         public int MinPort { get { return UInt16.MinValue; } }
         public int MaxPort { get { return UInt16.MaxValue; } }
 
-        public int MinTimeout { get { return 100; } }
-        public int MaxTimeout { get { return 100000; } }
+        public int MinTimeout { get { return Constants.UI.MinTimeout; } }
+        public int MaxTimeout { get { return Constants.UI.MaxTimeout; } }
 
-        public int MinTraceCount { get { return 1; } }
-        public int MaxTraceCount { get { return 10; } }
+        public int MinTraceCount { get { return Constants.UI.MinTraceCount; } }
+        public int MaxTraceCount { get { return Constants.UI.MaxTraceCount; } }
 
-        public int MinPingsPerTtl { get { return 1; } }
-        public int MaxPingsPerTtl { get { return 10; } }
+        public int MinPingsPerTtl { get { return Constants.UI.MinPingsPerTtl; } }
+        public int MaxPingsPerTtl { get { return Constants.UI.MaxPingsPetTtl; } }
 
         public ICommand HostNameKeyDownCommand
         {
@@ -1016,7 +1016,7 @@ namespace RENSAVIK.UI.Main.RouteStats
             if (IsSourcePortRandom)
             {
                 Random rand = new Random();
-                SourcePort = (ushort)rand.Next(32525, 64000);
+                SourcePort = (ushort)rand.Next(Constants.UI.MinSourcePort, Constants.UI.MaxSourcePort);
             }
         }
 
@@ -1032,11 +1032,11 @@ namespace RENSAVIK.UI.Main.RouteStats
             {
                 if (Protocol == EnumPingerType.Udp)
                 {
-                    DestinationPort = 33434;
+                    DestinationPort = Constants.UI.UdpDestinationPort;
                 }
                 else if (Protocol == EnumPingerType.Tcp)
                 {
-                    DestinationPort = 80;
+                    DestinationPort = Constants.UI.TcpDestinationPort;
                 }
             }
         }
