@@ -282,12 +282,11 @@ namespace RENSAVIK.UI.Main.RouteStats
         {
             get 
             {
-                string timeStr = String.Format("{0}:{1}:{2}",
+                return String.Format("{0}:{1}:{2}",
                                      _session.Settings.TraceTime.Hours.ToString("00"),
                                      _session.Settings.TraceTime.Minutes.ToString("00"),
                                     _session.Settings.TraceTime.Seconds.ToString("00")
                                               );
-                return timeStr;
             }
 
             set 
@@ -789,8 +788,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     try
                     {
-                        string str = GetStringFromNode(node);
-                        sb.AppendLine(str);
+                        sb.AppendLine(GetStringFromNode(node));
                     }
                     catch (Exception)
                     {
@@ -1102,9 +1100,7 @@ namespace RENSAVIK.UI.Main.RouteStats
             }
 
             byte res;
-            var success = byte.TryParse(s, out res);
-
-            return success;
+            return byte.TryParse(s, out res);
         }
 
         private void UpdateLatencyTreshold()
@@ -1209,8 +1205,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                 return IPAddress.Parse(hostName);
             }
 
-            IPAddress[] adresses = GetAdresses(hostName);
-            return adresses.First();
+            return GetAdresses(hostName).First();
         }
 
         private string GetExtendedDnsInfo(string hostName)
@@ -1408,8 +1403,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                     res = node.HostIPText;
                     break;
                 case ColumnID.Lost:
-                    var lost = GetLostValue(node);
-                    res = lost.ToString();
+                    res = GetLostValue(node).ToString();
                     break;
                 case ColumnID.LostPercent:
                     var lostPercent = GetLossPercentValue(node);
@@ -1420,22 +1414,19 @@ namespace RENSAVIK.UI.Main.RouteStats
                     break;
                 case ColumnID.RecvPercent:
                     var lostPerc = GetLossPercentValue(node);
-                    res = lostPerc.HasValue ? ((1 - lostPerc.Value).ToString("P1")) : string.Empty;
+                    res = lostPerc.HasValue ? (1 - lostPerc.Value).ToString("P1") : string.Empty;
                     break;
                 case ColumnID.Sent:
                     res = node.PacketsSent.ToString();
                     break;
                 case ColumnID.Last:
-                    var last = node.LastRtt;
-                    res = last.ToString();
+                    res = node.LastRtt.ToString();
                     break;
                 case ColumnID.Best:
-                    var best = node.BestRtt;
-                    res = best.ToString();
+                    res = node.BestRtt.ToString();
                     break;
                 case ColumnID.Worst:
-                    var worst = node.WorstRtt;
-                    res = worst.ToString();
+                    res = node.WorstRtt.ToString();
                     break;
                 case ColumnID.Average:
                     var avg = node.AverageRtt;
