@@ -46,7 +46,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         private bool _isInitialized;
         private readonly ISessionModel _session;
         private readonly Timer _updateGridTimer;
-        private readonly IWhoisProviderFactory _whoisProvider;
+        private readonly IWhoisProviderFactory _whoisProviderFactory;
 
         private readonly IMessageBoxService _messageBoxService;
 
@@ -93,7 +93,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         private static readonly PropertyChangedEventArgs DestinationPortChangeArgs = PropertyHelper.CreateArgs<RouteStatsViewModel>(x => x.DestinationPort);
         private ushort _destinationPort;
 
-        private static readonly PropertyChangedEventArgs IsDestinationRandomChangeArgs = PropertyHelper.CreateArgs<RouteStatsViewModel>(x => x.IsDestinationPortDefault);
+        private static readonly PropertyChangedEventArgs IsDestinationPortDefaultChangeArgs = PropertyHelper.CreateArgs<RouteStatsViewModel>(x => x.IsDestinationPortDefault);
 
         private static readonly string PingsPerTtlPropName = PropertyHelper.GetPropertyName<RouteStatsViewModel>(x => x.PingsPerTtl);
         private static readonly PropertyChangedEventArgs PingsPerTtlChangeArgs = PropertyHelper.CreateArgs<RouteStatsViewModel>(x => x.PingsPerTtl);
@@ -136,11 +136,11 @@ namespace RENSAVIK.UI.Main.RouteStats
         public RouteStatsViewModel(
                ISessionModel session
             , IConfigurationManager configurationManager
-            , IWhoisProviderFactory whoisProvider
+            , IWhoisProviderFactory whoisProviderFactory
             , IMessageBoxService messageBoxService
             )
         {
-            _whoisProvider = whoisProvider;
+            _whoisProviderFactory = whoisProviderFactory;
             _messageBoxService = messageBoxService;
 
             _session = session;
@@ -496,7 +496,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                     _session.Settings.UseDefaultDestinationPort = value;
                     SetDefaultValueForDestinationPort();
 
-                    OnPropertyChanged(IsDestinationRandomChangeArgs);
+                    OnPropertyChanged(IsDestinationPortDefaultChangeArgs);
                 }
             }
         }
@@ -1141,7 +1141,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                 TargetInfoText += Environment.NewLine;
                 
 
-                IWhoisProvider whoisProvider = _whoisProvider.CreateWhoisProvider(_whoisSettings);
+                IWhoisProvider whoisProvider = _whoisProviderFactory.CreateWhoisProvider(_whoisSettings);
 
                 TargetInfoText += String.Format(Resources.RouteStatsViewModelGetTargetInformationWhoisFormat, Environment.NewLine);
                 TargetInfoText += String.Format("Whois source: {0}", GetWhoisSoureTypeString(_whoisSettings.SourceType));
@@ -1297,14 +1297,14 @@ namespace RENSAVIK.UI.Main.RouteStats
             if (featureMemberElement != null)
             {
                 
-                var hostipName = featureMemberElement.Element("Hostip");
-                if (hostipName != null)
+                var hostipElem = featureMemberElement.Element("Hostip");
+                if (hostipElem != null)
                 {
                     //name
 
                     var ipNameName = XName.Get("name", gmlNameSpace);
 
-                    var ipNameElem = hostipName.Element(ipNameName);
+                    var ipNameElem = hostipElem.Element(ipNameName);
                     if (ipNameElem != null)
                     {
                         stringBuilder.AppendLine(ipNameElem.Value);
@@ -1313,17 +1313,17 @@ namespace RENSAVIK.UI.Main.RouteStats
 
                     //countryname
 
-                    var countryNameName = hostipName.Element("countryName");
+                    var countryNameElem = hostipElem.Element("countryName");
 
-                    if (countryNameName != null)
+                    if (countryNameElem != null)
                     {
-                        stringBuilder.AppendLine(countryNameName.Value);
+                        stringBuilder.AppendLine(countryNameElem.Value);
                         foundSomething = true;
                     }
 
                     //coordinates
                     
-                    var coordinates = GetLocation(hostipName);
+                    var coordinates = GetLocation(hostipElem);
                     if (!string.IsNullOrEmpty(coordinates))
                     {
                         stringBuilder.AppendLine(String.Format(Resources.RouteStatsViewModelParseXmlCoordinatesLabel, coordinates));
