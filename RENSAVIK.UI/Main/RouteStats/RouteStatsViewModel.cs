@@ -1182,10 +1182,10 @@ namespace RENSAVIK.UI.Main.RouteStats
             string res;
             switch (whoisSource)
             {
-                case WhoisSource.Prefix:
+                case WhoisSource.PrefixWhois:
                     res = "Prefix Whois";
                     break;
-                case WhoisSource.Ripe:
+                case WhoisSource.RIPENCC:
                     res = "RIPE NCC";
                     break;
                 case WhoisSource.TeamCymru:
@@ -1396,23 +1396,23 @@ namespace RENSAVIK.UI.Main.RouteStats
                 case ColumnID.Hop:
                     res = node.Hop.ToString();
                     break;
-                case ColumnID.Host:
+                case ColumnID.HostName:
                     res = node.HostName;
                     break;
-                case ColumnID.IPAddress:
+                case ColumnID.HostIP:
                     res = node.HostIPText;
                     break;
                 case ColumnID.Lost:
                     res = GetLostValue(node).ToString();
                     break;
-                case ColumnID.LostPercent:
+                case ColumnID.LossPercent:
                     var lostPercent = GetLossPercentValue(node);
                     res = lostPercent.HasValue ? lostPercent.Value.ToString("P1") : string.Empty;
                     break;
-                case ColumnID.Recv:
+                case ColumnID.Received:
                     res = node.PacketsReceived.HasValue ? node.PacketsReceived.Value.ToString() : string.Empty;
                     break;
-                case ColumnID.RecvPercent:
+                case ColumnID.ReceiptPercent:
                     var lostPerc = GetLossPercentValue(node);
                     res = lostPerc.HasValue ? (1 - lostPerc.Value).ToString("P1") : string.Empty;
                     break;
