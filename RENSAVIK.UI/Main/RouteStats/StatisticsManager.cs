@@ -166,8 +166,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         {
           lock (_locker)
           {
-            var node = e.Item as UINodeInfo;
-            ProcessNodeExpanded(node);
+            ProcessNodeExpanded(e.Item as UINodeInfo);
           }
         }
         catch (Exception ex)
@@ -204,9 +203,9 @@ namespace RENSAVIK.UI.Main.RouteStats
             this.AverageRTTs.Insert(index, chartItem);            
           }
 
-          int? average = (sessionNode.AverageRtt >= 0 && sessionNode.AverageRtt != null) ? (int?)(sessionNode.AverageRtt) : null;
-          int? min     = (sessionNode.BestRtt >= 0 && sessionNode.BestRtt != null) ? (int?)(sessionNode.BestRtt) : null;
-          int? max     = (sessionNode.WorstRtt >= 0 && sessionNode.WorstRtt != null) ? (int?)(sessionNode.WorstRtt) : null;
+          int? average = (sessionNode.AverageRtt >= 0 && sessionNode.AverageRtt != null) ? (int?)sessionNode.AverageRtt : null;
+          int? min     = (sessionNode.BestRtt >= 0 && sessionNode.BestRtt != null) ? (int?)sessionNode.BestRtt : null;
+          int? max     = (sessionNode.WorstRtt >= 0 && sessionNode.WorstRtt != null) ? (int?)sessionNode.WorstRtt : null;
           var hostIp   = sessionNode.HostIP != null ? sessionNode.HostIP.ToString() : Constants.UI.EmptyIP;
           
           chartItem.YValue   = average;
@@ -353,8 +352,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         if (Thresholds.IsLossEnabled && Thresholds.LossValue <= loss)
         {
-          var color = Thresholds.HighColor;               
-          style.Setters.Add(new Setter(TextBlock.BackgroundProperty, this.GetTransparentBrush(color)));
+          style.Setters.Add(new Setter(TextBlock.BackgroundProperty, this.GetTransparentBrush(Thresholds.HighColor)));
         }
 
         return style;
