@@ -235,29 +235,29 @@ namespace RENSAVIK.UI.Main.RouteStats
           var node = nodes[i];          
 
           var number = node.Hop;
-          var n = this.Nodes.FirstOrDefault(p => p != null && p.Number == number);
-          if (n == null)
+          var uiNode = this.Nodes.FirstOrDefault(p => p != null && p.Number == number);
+          if (uiNode == null)
           {
-            n = new UINodeInfo(node);
-            n.IsExpandedChanged += HandleNodeIsExpandedChanged;
+            uiNode = new UINodeInfo(node);
+            uiNode.IsExpandedChanged += HandleNodeIsExpandedChanged;
 
             var index = 0;
-            while (index < this.Nodes.Count && this.Nodes[index].Hop < n.Hop)
+            while (index < this.Nodes.Count && this.Nodes[index].Hop < uiNode.Hop)
             {
               index++;
             }
-            this.Nodes.Insert(index, n);
+            this.Nodes.Insert(index, uiNode);
 
-            if (n.PingStatusResult == PingStatus.PacketSignatureMismatch)
+            if (uiNode.PingStatusResult == PingStatus.PacketSignatureMismatch)
             {
-              n = new UISpecialNodeInfo(node);
+              uiNode = new UISpecialNodeInfo(node);
               index++;
-              this.Nodes.Insert(index, n);
+              this.Nodes.Insert(index, uiNode);
             }
           }
-          else if (n is UINodeInfo)
+          else if (uiNode is UINodeInfo)
           {
-            var uiNodeInfo = n as UINodeInfo;
+            var uiNodeInfo = uiNode as UINodeInfo;
             uiNodeInfo.UpdateFromNodeInfo(node);
 
             ProcessNodeExpanded(uiNodeInfo);
