@@ -77,19 +77,19 @@ namespace RENSAVIK.UI.Main.RouteStats.ThresholdOptions
 
 		static object CoerceHighLevelValue(DependencyObject sender, object value)
 		{
-			var thesholds = (ColorLevelPicker) sender;
+			var picker = (ColorLevelPicker) sender;
 			var highValue = (int) value;
-			if (highValue < thesholds.LowLevelValue)
-				thesholds.LowLevelValue = highValue;
+			if (highValue < picker.LowLevelValue)
+				picker.LowLevelValue = highValue;
 			return value;
 		}
 
 		private static object CoerceLowLevelValue(DependencyObject sender, object value)
 		{
-			var thesholds = (ColorLevelPicker) sender;
+			var picker = (ColorLevelPicker) sender;
 			var lowValue = (int) value;
-			if (lowValue > thesholds.HighLevelValue)
-				thesholds.HighLevelValue = lowValue;
+			if (lowValue > picker.HighLevelValue)
+				picker.HighLevelValue = lowValue;
 			return value;
 		}
 
@@ -101,14 +101,14 @@ namespace RENSAVIK.UI.Main.RouteStats.ThresholdOptions
 
 		private void AddChangedHandlers()
 		{
-			var d = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(HighLevelValueProperty, typeof (ColorLevelPicker));
-			d.AddValueChanged(this, HandleHighLevelChanged);
-			d = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(LowLevelValueProperty, typeof (ColorLevelPicker));
-			d.AddValueChanged(this, HandleLowLevelChanged);
-			d = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(MinimumProperty, typeof (ColorLevelPicker));
-			d.AddValueChanged(this, HandleMinimumChanged);
-			d = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(MaximumProperty, typeof (ColorLevelPicker));
-			d.AddValueChanged(this, HandleMaximumChanged);
+			var descriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(HighLevelValueProperty, typeof (ColorLevelPicker));
+			descriptor.AddValueChanged(this, HandleHighLevelChanged);
+			descriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(LowLevelValueProperty, typeof (ColorLevelPicker));
+			descriptor.AddValueChanged(this, HandleLowLevelChanged);
+			descriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(MinimumProperty, typeof (ColorLevelPicker));
+			descriptor.AddValueChanged(this, HandleMinimumChanged);
+			descriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(MaximumProperty, typeof (ColorLevelPicker));
+			descriptor.AddValueChanged(this, HandleMaximumChanged);
 		}
 
 		private void HandleHighLevelChanged(object sender, EventArgs e)
