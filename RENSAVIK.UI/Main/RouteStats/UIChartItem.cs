@@ -1,4 +1,5 @@
 using RENSAVIK.Foundation.BaseObjects;
+using RENSAVIK.Foundation.Definitions;
 using System;
 using System.ComponentModel;
 
@@ -138,7 +139,7 @@ namespace RENSAVIK.UI.Main.RouteStats
             if (a == null && b == null)
                 return 0;
             if (a != null && b != null)
-                return CompareDouble(a.Value, b.Value, 0.01);
+                return CompareDouble(a.Value, b.Value, Constants.UI.DefaultDoublePrecision);
             return a == null ? -1 : 1;
         }
 

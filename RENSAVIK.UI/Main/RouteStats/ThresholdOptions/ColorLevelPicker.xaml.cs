@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
+using RENSAVIK.Foundation.Definitions;
 using RENSAVIK.UI.Properties;
 using Color = System.Windows.Media.Color;
 
@@ -59,7 +60,7 @@ namespace RENSAVIK.UI.Main.RouteStats.ThresholdOptions
 			set { SetValue(HighLevelValueProperty, value); }
 		}
 
-		public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof (int), typeof (ColorLevelPicker), new UIPropertyMetadata(1000));
+		public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof (int), typeof (ColorLevelPicker), new UIPropertyMetadata(Constants.UI.DefaultLatencyThresholdsMaximum));
 
 		public int Maximum
 		{
