@@ -14,10 +14,10 @@ namespace RENSAVIK.UI.DesignViewModels
 		{
 			Models = new List<IComponentSettingsViewModel>();
 
-			var th = new ThresholdsSettingsViewModel(null);  //only use model data as design view
-			Models.Add(th);
-			var RegisteredWhois = new WhoisSourceSettingsViewModel(null);  //only use model data as design view
-			Models.Add(RegisteredWhois);
+			var thresholds = new ThresholdsSettingsViewModel(null);  //only use model data as design view
+			Models.Add(thresholds);
+			var whoisSource = new WhoisSourceSettingsViewModel(null);  //only use model data as design view
+			Models.Add(whoisSource);
 		}
 	}
 }
