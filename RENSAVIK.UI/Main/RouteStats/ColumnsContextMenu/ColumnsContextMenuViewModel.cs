@@ -127,19 +127,19 @@ namespace RENSAVIK.UI.Main.RouteStats.ColumnsContextMenu
 
 		private void MenuItemIsCheckedChanged(object sender, EventArgs e)
 		{
-			var c = sender as CheckBoxMenuItem;
-			if (c != null)
+			var item = sender as CheckBoxMenuItem;
+			if (item != null)
 			{
-				RaiseColumnStateChanged(c.ColumnId, c.IsChecked);
-				if (c.IsChecked)
+				RaiseColumnStateChanged(item.ColumnId, item.IsChecked);
+				if (item.IsChecked)
 				{
-					if (!ColumnSettings.ShownColumns.Contains(c.ColumnId))
-						ColumnSettings.ShownColumns.Add(c.ColumnId);
+					if (!ColumnSettings.ShownColumns.Contains(item.ColumnId))
+						ColumnSettings.ShownColumns.Add(item.ColumnId);
 				}
 				else
 				{
-					if (ColumnSettings.ShownColumns.Contains(c.ColumnId))
-						ColumnSettings.ShownColumns.Remove(c.ColumnId);
+					if (ColumnSettings.ShownColumns.Contains(item.ColumnId))
+						ColumnSettings.ShownColumns.Remove(item.ColumnId);
 				}
 			}
 
@@ -160,9 +160,9 @@ namespace RENSAVIK.UI.Main.RouteStats.ColumnsContextMenu
 
 		private void UpdateColumnsState()
 		{
-			foreach (var c in _menuItems.OfType<CheckBoxMenuItem>())
+			foreach (var item in _menuItems.OfType<CheckBoxMenuItem>())
 			{
-				c.IsChecked = ColumnSettings.ShownColumns.Contains(c.ColumnId);
+				item.IsChecked = ColumnSettings.ShownColumns.Contains(item.ColumnId);
 			}
 		}
 	}
