@@ -291,7 +291,7 @@ namespace RENSAVIK.UI.Main.RouteStats
       get { return HostIP != null ? CellStyles.GeneralCellStyle : CellStyles.NullIPCellStyle; }
     }
 
-    private static readonly PropertyChangedEventArgs AverageRowStyleChangeArgs = PropertyHelper.CreateArgs<UINodeInfo>(x => x.AverageStyle);
+    private static readonly PropertyChangedEventArgs AverageStyleChangeArgs = PropertyHelper.CreateArgs<UINodeInfo>(x => x.AverageStyle);
     private Style _averageStyle;
 
     public Style AverageStyle
@@ -302,7 +302,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         if (_averageStyle != value)
         {
           _averageStyle = value;
-          OnPropertyChanged(AverageRowStyleChangeArgs);
+          OnPropertyChanged(AverageStyleChangeArgs);
         }
       }
     }
