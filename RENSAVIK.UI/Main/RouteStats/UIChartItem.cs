@@ -146,8 +146,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         private int CompareDouble(double a, double b, double precision)
         {
             var result = a.CompareTo(b);
-            var diff = Math.Abs(a - b);
-            if (diff < precision)
+            if (Math.Abs(a - b) < precision)
                 result = 0;
             return result;
         }

@@ -141,8 +141,7 @@ namespace RENSAVIK.UI.Main.RouteStats.ThresholdOptions
 			                  		FullOpen = true,
 			                  		Color = System.Drawing.Color.FromArgb(oldColor.A, oldColor.R, oldColor.G, oldColor.B)
 			                  	};
-			var result = colorDialog.ShowDialog();
-			if (result == DialogResult.OK)
+			if (colorDialog.ShowDialog() == DialogResult.OK)
 			{
 				var newColor = new Color();
 				newColor.A = colorDialog.Color.A;
