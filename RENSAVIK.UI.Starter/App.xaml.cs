@@ -56,8 +56,8 @@ namespace RENSAVIK.UI.Starter
             try
             {
                 string exceptionMessage = e.ExceptionObject is Exception
-                                           ? (e.ExceptionObject as Exception).Message
-                                           : string.Empty;
+                                              ? (e.ExceptionObject as Exception).Message
+                                              : string.Empty;
                 string message = string.Format(
                     "Application crash on {0} \r\n Exception: {1} \r\n \r\n Exception message: {2} \r\n\r\n\r\n",
                     DateTime.Now,
