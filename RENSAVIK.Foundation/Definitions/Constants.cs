@@ -73,7 +73,7 @@ namespace RENSAVIK.Foundation.Definitions
             /// <summary>
             /// Максимально возможное количество пингов на узел
             /// </summary>
-            public const int MaxPingsPetTtl = 10;
+            public const int MaxPingsPerTtl = 10;
 
             /// <summary>
             /// Минимальное возможное количество заданий трассировки

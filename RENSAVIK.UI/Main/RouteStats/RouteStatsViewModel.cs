@@ -514,8 +514,8 @@ namespace RENSAVIK.UI.Main.RouteStats
                 {
                     _pingsPerTtl = value;
 
-                    bool isValid = CheckInt(PingsPerTtlPropName, value, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPetTtl,
-                        String.Format(Resources.RouteStatsViewModelPingsPerTtlRange, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPetTtl));
+                    bool isValid = CheckInt(PingsPerTtlPropName, value, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPerTtl,
+                        String.Format(Resources.RouteStatsViewModelPingsPerTtlRange, Constants.UI.MinPingsPerTtl, Constants.UI.MaxPingsPerTtl));
 
                     if (isValid)
                     {
@@ -677,7 +677,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         public int MaxTraceCount { get { return Constants.UI.MaxTraceCount; } }
 
         public int MinPingsPerTtl { get { return Constants.UI.MinPingsPerTtl; } }
-        public int MaxPingsPerTtl { get { return Constants.UI.MaxPingsPetTtl; } }
+        public int MaxPingsPerTtl { get { return Constants.UI.MaxPingsPerTtl; } }
 
         public ICommand HostNameKeyDownCommand
         {
