@@ -33,9 +33,9 @@ namespace RENSAVIK.Foundation.BaseObjects
             return !isPrivate;
         }
 
-        public static bool DoesAddressBelongToRange(this IPAddress addressToCheck, IPAddress startAdress, IPAddress endAddress)
+        public static bool DoesAddressBelongToRange(this IPAddress addressToCheck, IPAddress startAddress, IPAddress endAddress)
         {
-            return ((Compare(startAdress, addressToCheck) <= 0) && (Compare(addressToCheck, endAddress) <= 0));
+            return ((Compare(startAddress, addressToCheck) <= 0) && (Compare(addressToCheck, endAddress) <= 0));
         }
 
         public static int CompareTo(this IPAddress current, IPAddress other)
