@@ -83,8 +83,8 @@ namespace RENSAVIK.Engine
         // Нет ответа (null или таймаут): скачок без адреса со статусом таймаута.
         private static TraceHop CreateHop(int ttl, PingPacket packet)
         {
-            if (packet == null || packet.Status == PingStatus.TimedOut)
-                return new TraceHop(ttl, null, 0, PingStatus.TimedOut, false);
+            if (packet == null || packet.Status == PingStatus.Timeout)
+                return new TraceHop(ttl, null, 0, PingStatus.Timeout, false);
 
             return new TraceHop(ttl, packet.Address, packet.RoundTripTime, packet.Status, packet.IsDestinationReached);
         }

@@ -48,7 +48,7 @@ namespace RENSAVIK.Model
 
         private void HandleSessionStatusChanged(object sender, ItemEventArgs<SessionStatus> e)
         {
-            var allStopped = _sessions.All(p => p.Status == SessionStatus.Stopped);
+            var allStopped = _sessions.All(p => p.Status == SessionStatus.Stop);
             if (allStopped)
             {
                 ReceiverFactory.Instance.StopAllReceivers();

@@ -89,7 +89,7 @@ namespace RENSAVIK.Model
             }
 
             // Обрабатываем счетчик полученных пакетов.
-            if (hop.Status == PingStatus.Success || hop.Status == PingStatus.HostUnreachable)
+            if (hop.Status == PingStatus.Received || hop.Status == PingStatus.DestinationUnreachable)
             {
                 // Учитываем только хосты, которым удалось отправить 
                 // пакеты или сообщить о недоступности.
@@ -104,7 +104,7 @@ namespace RENSAVIK.Model
                 }
             }
 
-            if (PingStatusResult != PingStatus.HostUnreachable || hop.Status != PingStatus.TimedOut)
+            if (PingStatusResult != PingStatus.DestinationUnreachable || hop.Status != PingStatus.Timeout)
             {
                 // Статус узла маршрута.
                 PingStatusResult = hop.Status;
@@ -146,7 +146,7 @@ namespace RENSAVIK.Model
         private void UpdateStatistics(TraceHop hop)
         {
             // Учитываем только достигнутые хосты.   
-            if (PingStatusResult == PingStatus.Success || hop.Status == PingStatus.HostUnreachable)
+            if (PingStatusResult == PingStatus.Received || hop.Status == PingStatus.DestinationUnreachable)
             {
                 AverageRtt = GetAverage(hop);
 

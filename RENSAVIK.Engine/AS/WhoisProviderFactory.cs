@@ -37,13 +37,13 @@ namespace RENSAVIK.Engine.AS
             BaseWhoisProvider result;
             switch (sourceType)
             {
-                case WhoisSource.Prefix:
+                case WhoisSource.PrefixWhois:
                     result = new PrefixWhoisProvider();
                     break;
-                case WhoisSource.ripencc:
+                case WhoisSource.RIPENCC:
                     result = new RipeNccWhoisProvider();
                     break;
-                case WhoisSource.cymru:
+                case WhoisSource.TeamCymru:
                     result = new CymruWhoisProvider();
                     break;
                 default:

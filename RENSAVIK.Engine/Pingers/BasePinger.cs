@@ -34,11 +34,11 @@ namespace RENSAVIK.Engine.Pingers
             PingPacket pingReply = null;
             switch (settings.PingerType)
             {
-                case EnumPingerType.Tcp:
-                case EnumPingerType.Udp:
+                case EnumPingerType.TcpPinger:
+                case EnumPingerType.UdpPinger:
                     pingReply = DoTcpOrUdpPing(settings, currentTtl);
                     break;
-                case EnumPingerType.Icmp:
+                case EnumPingerType.IcmpPinger:
                     pingReply = DoIcmpPing(settings, currentTtl);
                     break;
             }
@@ -118,7 +118,7 @@ namespace RENSAVIK.Engine.Pingers
             catch (Exception ex)
             {
                 Trace.TraceError("Error during ping. {0}", ex.Message);
-                pingReply = new PingPacket(null, 0, DateTime.Now, PingStatus.Failed, false, null, null, null);
+                pingReply = new PingPacket(null, 0, DateTime.Now, PingStatus.Error, false, null, null, null);
             }
             finally
             {
@@ -213,11 +213,11 @@ namespace RENSAVIK.Engine.Pingers
 
         private PingStatus ConvertPingReplyStatusToPingStatus(PingReply pingReply)
         {
-            var result = PingStatus.Failed;
+            var result = PingStatus.Error;
 
             if (pingReply == null)
             {
-                result = PingStatus.Failed;
+                result = PingStatus.Error;
             }
             else
             {
@@ -226,11 +226,11 @@ namespace RENSAVIK.Engine.Pingers
                     case IPStatus.Success:                        // IP Status = Success
                     case IPStatus.DestinationPortUnreachable:     // IP Status = DestinationPortUnreachable
                     case IPStatus.TtlExpired:                     // IP Status = TtlExpired
-                        result = PingStatus.Success;
+                        result = PingStatus.Received;
                         break;
 
                     case IPStatus.TimedOut:                       // IP Status = TimedOut
-                        result = PingStatus.TimedOut;
+                        result = PingStatus.Timeout;
                         break;
 
                     case IPStatus.DestinationNetworkUnreachable:  // IP Status = DestinationNetworkUnreachable
@@ -241,7 +241,7 @@ namespace RENSAVIK.Engine.Pingers
                         break;
 
                     default:
-                        result = PingStatus.Failed;
+                        result = PingStatus.Error;
                         break;
                 }
             }

@@ -49,13 +49,13 @@ namespace RENSAVIK.Engine.Pingers
             IPinger pinger = null;
             switch (pingerType)
             {
-                case EnumPingerType.Icmp:
+                case EnumPingerType.IcmpPinger:
                     pinger = new IcmpPinger();
                     break;
-                case EnumPingerType.Tcp:
+                case EnumPingerType.TcpPinger:
                     pinger = new TcpPinger();
                     break;
-                case EnumPingerType.Udp:
+                case EnumPingerType.UdpPinger:
                     pinger = new UdpPinger();
                     break;
             }

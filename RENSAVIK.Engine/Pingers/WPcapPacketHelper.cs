@@ -63,7 +63,7 @@ namespace RENSAVIK.Engine.Pingers
             lock (_locker)
             {
                 _random.NextBytes(payload);
-                if (settings.PingerType == EnumPingerType.Tcp)
+                if (settings.PingerType == EnumPingerType.TcpPinger)
                 {
                     transportPacket = new TcpPacket(settings.SourcePort, settings.DestinationPort)
                     {

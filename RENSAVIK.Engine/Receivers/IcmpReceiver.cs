@@ -188,13 +188,13 @@ namespace RENSAVIK.Engine.Receivers
             {                
                 case IcmpV4TypeCode.UnreachablePort:
                 case IcmpV4TypeCode.TimeExceeded:
-                    return PingStatus.Success;
+                    return PingStatus.Received;
                 default:
                     var icmpType = (ushort)typeCode >> 8;
                     var icmpCode = (ushort)typeCode & 0xFF;
                     return icmpType == destinationUnreachableType && icmpCode <= lastDestinationUnreachableCode
                         ? PingStatus.DestinationUnreachable
-                        : PingStatus.Unsuccessful;
+                        : PingStatus.Error;
             }            
         }
         
@@ -206,7 +206,7 @@ namespace RENSAVIK.Engine.Receivers
             ResponsePair rp, 
             DateTime startTime)
         {
-            var status = PingStatus.Unsuccessful;
+            var status = PingStatus.Error;
             IPAddress ip = null;
             var time = 0;
             var isDestinationReached = false;
@@ -221,7 +221,7 @@ namespace RENSAVIK.Engine.Receivers
                 }
                 else
                 {
-                    status = PingStatus.Success;
+                    status = PingStatus.Received;
                 }
 
                 isDestinationReached = rp.Response.IsDestinationReached;

@@ -31,7 +31,6 @@ namespace RENSAVIK.Foundation.ComponentSettings
 
         public XElement SettingsXml
         {
-            // сохраняется число: у значений перечисления есть синонимы
             get { return new XElement(GetType().Name, new XElement("SourceType", (int)SourceType)); }
         }
 

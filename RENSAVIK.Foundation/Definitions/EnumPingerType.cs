@@ -4,10 +4,6 @@ namespace RENSAVIK.Foundation.Definitions
     {
         IcmpPinger,
         TcpPinger,
-        UdpPinger,
-
-        Icmp = IcmpPinger,
-        Tcp = TcpPinger,
-        Udp = UdpPinger
+        UdpPinger
     }
 }

@@ -28,13 +28,6 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Целевой узел недостижим
         /// </summary>
-        DestinationUnreachable,
-
-        Success = Received,
-        Failed = Error,
-        Unsuccessful = Error,
-        TimedOut = Timeout,
-        HostUnreachable = DestinationUnreachable,
-        PacketSignatureMismatch = DestinationUnreachable
+        DestinationUnreachable
     }
 }

@@ -17,7 +17,7 @@ namespace RENSAVIK.Foundation.Definitions
             PingsPerTtl = 3;
             Type = SessionType.Single;
             TraceTime = TimeSpan.FromMinutes(1);
-            PingerType = EnumPingerType.Icmp;
+            PingerType = EnumPingerType.IcmpPinger;
             TcpPingerType = Constants.UI.DefaultTcpPingType;
             SourcePort = Constants.UI.MinSourcePort;
             DestinationPort = Constants.UI.TcpDestinationPort;

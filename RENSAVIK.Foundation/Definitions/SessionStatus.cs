@@ -13,10 +13,6 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Сессия остановлена
         /// </summary>
-        Stop,
-
-        Running = Run,
-        Active = Run,
-        Stopped = Stop
+        Stop
     }
 }

@@ -18,8 +18,6 @@ namespace RENSAVIK.Foundation.Definitions
         /// <summary>
         /// Непрерывное (бесконечное) выполнение заданий сессии
         /// </summary>
-        Continuous,
-
-        SingleContinuously = Continuous
+        Continuous
     }
 }

@@ -7,10 +7,6 @@ namespace RENSAVIK.Foundation.Definitions
     {
         Syn,
 
-        Fin,
-
-        SYN = Syn,
-        FIN = Fin,
-        Default = Syn
+        Fin
     }
 }

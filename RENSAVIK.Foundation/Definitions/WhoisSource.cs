@@ -4,11 +4,6 @@ namespace RENSAVIK.Foundation.Definitions
     {
         PrefixWhois,
         RIPENCC,
-        TeamCymru,
-
-        Prefix = PrefixWhois,
-        Ripe = RIPENCC,
-        ripencc = RIPENCC,
-        cymru = TeamCymru
+        TeamCymru
     }
 }

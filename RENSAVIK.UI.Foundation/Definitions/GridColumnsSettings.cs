@@ -43,7 +43,6 @@ namespace RENSAVIK.UI.Foundation.Definitions
                 return;
             }
 
-            // numbers are kept: the column names have aliases
             ShownColumns = shown.Elements(ColumnNode)
                 .Select(p => { int id; return int.TryParse(p.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out id) ? (int?)id : null; })
                 .Where(p => p != null && Enum.IsDefined(typeof(ColumnID), p.Value))
@@ -72,7 +71,7 @@ namespace RENSAVIK.UI.Foundation.Definitions
         /// </summary>
         public void SetAll()
         {
-            ShownColumns = Enum.GetValues(typeof(ColumnID)).Cast<ColumnID>().Distinct().ToList();
+            ShownColumns = Enum.GetValues(typeof(ColumnID)).Cast<ColumnID>().ToList();
         }
 
         public bool IsDefault

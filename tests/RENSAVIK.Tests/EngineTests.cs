@@ -58,10 +58,10 @@ namespace RENSAVIK.Tests
         }
 
         [Theory]
-        [InlineData(EnumPingerType.Icmp, TcpPingType.Default)]
-        [InlineData(EnumPingerType.Tcp, TcpPingType.Syn)]
-        [InlineData(EnumPingerType.Tcp, TcpPingType.Fin)]
-        [InlineData(EnumPingerType.Udp, TcpPingType.Default)]
+        [InlineData(EnumPingerType.IcmpPinger, Constants.UI.DefaultTcpPingType)]
+        [InlineData(EnumPingerType.TcpPinger, TcpPingType.Syn)]
+        [InlineData(EnumPingerType.TcpPinger, TcpPingType.Fin)]
+        [InlineData(EnumPingerType.UdpPinger, Constants.UI.DefaultTcpPingType)]
         public void TraceShowsBothRoutersAndEndsAtTheTarget(EnumPingerType pingerType, TcpPingType tcpPingType)
         {
             var settings = Settings(pingerType);
@@ -78,17 +78,17 @@ namespace RENSAVIK.Tests
             Assert.Equal(new[] { "198.51.100.1", "198.51.100.1", "192.0.2.2", "192.0.2.2", "203.0.113.2", "203.0.113.2" },
                 hops.Select(h => h.HostIP.ToString()));
             Assert.Equal(new[] { false, false, false, false, true, true }, hops.Select(h => h.IsFinal));
-            Assert.All(hops, h => Assert.True(h.Status == PingStatus.Success || h.Status == PingStatus.HostUnreachable, h.Status.ToString()));
+            Assert.All(hops, h => Assert.True(h.Status == PingStatus.Received || h.Status == PingStatus.DestinationUnreachable, h.Status.ToString()));
             // one "sent" line a ping; TCP and UDP name the interface they leave from
             Assert.Equal(hops.Count, logger.Messages.Count);
-            if (pingerType != EnumPingerType.Icmp)
+            if (pingerType != EnumPingerType.IcmpPinger)
                 Assert.All(logger.Messages, m => Assert.Contains("198.51.100.2", m.Message));
             Assert.Equal(new[] { SessionStatus.Run, SessionStatus.Stop }, _statuses);
         }
 
         [Theory]
-        [InlineData(EnumPingerType.Icmp)]
-        [InlineData(EnumPingerType.Udp)]
+        [InlineData(EnumPingerType.IcmpPinger)]
+        [InlineData(EnumPingerType.UdpPinger)]
         public void TraceToASilentDestinationTimesOutUpToMaxTtl(EnumPingerType pingerType)
         {
             var settings = Settings(pingerType, "203.0.113.200");
@@ -100,14 +100,14 @@ namespace RENSAVIK.Tests
             Assert.True(trace.IsCompleted);
             Assert.False(trace.DoesTargetPointReached);
             Assert.Equal(new[] { "198.51.100.1", "192.0.2.2", null, null }, trace.HopsList.Select(h => h.HostIP?.ToString()));
-            Assert.Equal(new[] { PingStatus.TimedOut, PingStatus.TimedOut }, trace.HopsList.Skip(2).Select(h => h.Status));
+            Assert.Equal(new[] { PingStatus.Timeout, PingStatus.Timeout }, trace.HopsList.Skip(2).Select(h => h.Status));
         }
 
         // The one trace to 203.0.113.64/26 (the kernel's unreachable answers are rate-limited per source).
         [Fact]
         public void TraceEndsAtARouterAnsweringDestinationUnreachable()
         {
-            var settings = Settings(EnumPingerType.Tcp, "203.0.113.70");
+            var settings = Settings(EnumPingerType.TcpPinger, "203.0.113.70");
             settings.TcpPingerType = TcpPingType.Syn;
 
             var trace = Assert.Single(Run(settings, new Logger()));
@@ -120,7 +120,7 @@ namespace RENSAVIK.Tests
         [Fact]
         public void TimedSessionRepeatsTracesUntilTraceTimeThenStops()
         {
-            var settings = Settings(EnumPingerType.Icmp);
+            var settings = Settings(EnumPingerType.IcmpPinger);
             settings.Type = SessionType.Timed;
             settings.TraceTime = TimeSpan.FromSeconds(1);
             var watch = Stopwatch.StartNew();
@@ -136,7 +136,7 @@ namespace RENSAVIK.Tests
         [Fact]
         public void ContinuousSessionRunsUntilStopped()
         {
-            var settings = Settings(EnumPingerType.Icmp);
+            var settings = Settings(EnumPingerType.IcmpPinger);
             settings.Type = SessionType.Continuous;
 
             _session.Start(settings, new Logger());
@@ -153,13 +153,13 @@ namespace RENSAVIK.Tests
         [Fact]
         public void SessionStartedAgainBeforeTheStoppedRunEndedRunsOnlyTheNewRun()
         {
-            var continuous = Settings(EnumPingerType.Icmp, "203.0.113.200");
+            var continuous = Settings(EnumPingerType.IcmpPinger, "203.0.113.200");
             continuous.Type = SessionType.Continuous;
             _session.Start(continuous, new Logger());
             Assert.True(SpinWait.SpinUntil(() => _session.GetTraces().Any(t => t.HopsList.Count == 2), TimeSpan.FromSeconds(5)));
 
             _session.Stop();
-            _session.Start(Settings(EnumPingerType.Icmp), new Logger());
+            _session.Start(Settings(EnumPingerType.IcmpPinger), new Logger());
             Assert.True(_stopped.Wait(TimeSpan.FromSeconds(30)), "the session did not stop");
             Thread.Sleep(continuous.Timeout + 500);
 

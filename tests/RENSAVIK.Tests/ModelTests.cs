@@ -64,7 +64,7 @@ namespace RENSAVIK.Tests
             session.HopAdded += (s, e) => hops.Enqueue(e.Item);
             session.StatusChanged += (s, e) => statuses.Enqueue(e.Item);
             session.Settings.TargetHost = Target.ToString();
-            session.Settings.PingerType = EnumPingerType.Icmp;
+            session.Settings.PingerType = EnumPingerType.IcmpPinger;
             session.Settings.Type = SessionType.Single;
             session.Settings.TraceCount = 1;
             session.Settings.MaxTtl = 5;
@@ -83,7 +83,7 @@ namespace RENSAVIK.Tests
             foreach (var node in session.Nodes)
             {
                 var sent = hops.Where(h => h.Number == node.Hop).ToList();
-                var times = sent.Where(h => h.Status == PingStatus.Success || h.Status == PingStatus.HostUnreachable)
+                var times = sent.Where(h => h.Status == PingStatus.Received || h.Status == PingStatus.DestinationUnreachable)
                     .Select(h => (double)h.RoundtripTime).ToList();
                 var average = times.Average();
                 Assert.Equal(3, sent.Count);
@@ -178,12 +178,12 @@ namespace RENSAVIK.Tests
 
         private static TraceHop Reply(IPAddress address, long time)
         {
-            return new TraceHop(2, address, time, PingStatus.Success, false);
+            return new TraceHop(2, address, time, PingStatus.Received, false);
         }
 
         private static TraceHop Lost()
         {
-            return new TraceHop(2, null, 0, PingStatus.TimedOut, false);
+            return new TraceHop(2, null, 0, PingStatus.Timeout, false);
         }
 
         [Fact]
@@ -199,7 +199,7 @@ namespace RENSAVIK.Tests
             Assert.Equal(20, node.AverageRtt.Value, 6);
             Assert.Equal(Math.Sqrt(200.0 / 3), node.StandardDeviationRtt.Value, 6);
             Assert.Equal(R2, node.HostIP);
-            Assert.Equal(PingStatus.Success, node.PingStatusResult);
+            Assert.Equal(PingStatus.Received, node.PingStatusResult);
         }
 
         [Fact]

@@ -653,7 +653,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
                     if (_isTcpPingTypeDefault)
                     {
-                        SelectedTcpPingType = TcpPingType.Default;
+                        SelectedTcpPingType = Constants.UI.DefaultTcpPingType;
                     }
 
                     OnPropertyChanged(IsTcpPingTypeDefaultChangeArgs);
@@ -691,7 +691,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private void HostNameKeyDownExecute(KeyEventArgs parameter)
         {
-            if (parameter.Key == Key.Return && SessionStatus != SessionStatus.Active)
+            if (parameter.Key == Key.Return && SessionStatus != SessionStatus.Run)
             {
                 StartCommand.Execute(null);
             }
@@ -740,7 +740,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         {
             if (Session == null) return false;
 
-            return Session.Status == SessionStatus.Stopped;
+            return Session.Status == SessionStatus.Stop;
         }
 
         public ICommand StopCommand
@@ -762,7 +762,7 @@ namespace RENSAVIK.UI.Main.RouteStats
         {
             if (Session == null) return false;
 
-            return Session.Status == SessionStatus.Active;
+            return Session.Status == SessionStatus.Run;
         }
 
         public ICommand CloseCommand { get; set; }
@@ -1005,7 +1005,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private void SetDefaultValueForSourcePort()
         {
-            if (Protocol == EnumPingerType.Icmp)
+            if (Protocol == EnumPingerType.IcmpPinger)
             {
                 SourcePort = 0;
                 return;
@@ -1020,7 +1020,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private void SetDefaultValueForDestinationPort()
         {
-            if (Protocol == EnumPingerType.Icmp)
+            if (Protocol == EnumPingerType.IcmpPinger)
             {
                 DestinationPort = 0;
                 return;
@@ -1028,11 +1028,11 @@ namespace RENSAVIK.UI.Main.RouteStats
 
             if (IsDestinationPortDefault)
             {
-                if (Protocol == EnumPingerType.Udp)
+                if (Protocol == EnumPingerType.UdpPinger)
                 {
                     DestinationPort = Constants.UI.UdpDestinationPort;
                 }
-                else if (Protocol == EnumPingerType.Tcp)
+                else if (Protocol == EnumPingerType.TcpPinger)
                 {
                     DestinationPort = Constants.UI.TcpDestinationPort;
                 }
@@ -1041,7 +1041,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private void UpdateTraceTypeAutoProperties()
         {
-            if (Protocol == EnumPingerType.Icmp)
+            if (Protocol == EnumPingerType.IcmpPinger)
             {
                 IsSourcePortRandom = true;
                 IsDestinationPortDefault = true;
@@ -1049,7 +1049,7 @@ namespace RENSAVIK.UI.Main.RouteStats
                 return;
             }
 
-            if (Protocol == EnumPingerType.Udp)
+            if (Protocol == EnumPingerType.UdpPinger)
             {
                 IsTcpPingTypeDefault = true;
             }
@@ -1068,7 +1068,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
         private void HandleTraceAdded(object sender, ItemEventArgs<ITracert> e)
         {
-            if ((SessionType == SessionType.Single) || (SessionType == SessionType.SingleContinuously))
+            if ((SessionType == SessionType.Single) || (SessionType == SessionType.Continuous))
             {
                 ClearLogsCache();    
             }

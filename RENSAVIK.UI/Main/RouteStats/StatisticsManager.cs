@@ -57,7 +57,7 @@ namespace RENSAVIK.UI.Main.RouteStats
       
       #region _previousStatus
       
-      private SessionStatus _previousStatus = SessionStatus.Stopped;
+      private SessionStatus _previousStatus = SessionStatus.Stop;
       
       #endregion
       
@@ -86,13 +86,13 @@ namespace RENSAVIK.UI.Main.RouteStats
           {
             UpdateGridData(nodes);          
 
-            if (traceStatus == SessionStatus.Running || _previousStatus == SessionStatus.Running)
+            if (traceStatus == SessionStatus.Run || _previousStatus == SessionStatus.Run)
             {                                   
               UpdateChartData(nodes);
               UpdateThresholdsStyle();
             }
 
-            if (traceStatus == SessionStatus.Stopped && _previousStatus == SessionStatus.Running)
+            if (traceStatus == SessionStatus.Stop && _previousStatus == SessionStatus.Run)
             {
               UpdateLatencyTreshold();
             }
@@ -112,7 +112,7 @@ namespace RENSAVIK.UI.Main.RouteStats
 
       public void Reset()
       {
-        _previousStatus = SessionStatus.Running;
+        _previousStatus = SessionStatus.Run;
 
         this.Nodes.Clear();        
         this.AverageRTTs.Clear();
@@ -248,7 +248,7 @@ namespace RENSAVIK.UI.Main.RouteStats
             }
             this.Nodes.Insert(index, uiNode);
 
-            if (uiNode.PingStatusResult == PingStatus.PacketSignatureMismatch)
+            if (uiNode.PingStatusResult == PingStatus.DestinationUnreachable)
             {
               uiNode = new UISpecialNodeInfo(node);
               index++;

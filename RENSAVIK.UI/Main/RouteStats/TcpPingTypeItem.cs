@@ -15,8 +15,8 @@ namespace RENSAVIK.UI.Main.RouteStats
         static TcpPingTypeItem()
         {
             Items = new List<TcpPingTypeItem>{
-                new TcpPingTypeItem { Text = "SYN", Value = TcpPingType.SYN},
-                new TcpPingTypeItem { Text = "FIN", Value = TcpPingType.FIN}
+                new TcpPingTypeItem { Text = "SYN", Value = TcpPingType.Syn},
+                new TcpPingTypeItem { Text = "FIN", Value = TcpPingType.Fin}
             };
         }
 

@@ -91,16 +91,16 @@ namespace RENSAVIK.UI.Main.RouteStats.ColumnsContextMenu
 		public void AddColumnItems()
 		{
 			AddColumnItem(ColumnID.Hop);
-			AddColumnItem(ColumnID.IPAddress);
-			AddColumnItem(ColumnID.Hostname);
-			AddColumnItem(ColumnID.ASN);
+			AddColumnItem(ColumnID.HostIP);
+			AddColumnItem(ColumnID.HostName);
+			AddColumnItem(ColumnID.ASNumber);
 			AddColumnItem(ColumnID.ASName);
 			AddColumnItem(ColumnID.Sent);
 			AddColumnItem(ColumnID.Received);
-			AddColumnItem(ColumnID.LastLatency);
-			AddColumnItem(ColumnID.AverageLatency);
-			AddColumnItem(ColumnID.MinimumLatency);
-			AddColumnItem(ColumnID.MaximumLatency);
+			AddColumnItem(ColumnID.Last);
+			AddColumnItem(ColumnID.Average);
+			AddColumnItem(ColumnID.Best);
+			AddColumnItem(ColumnID.Worst);
 			AddColumnItem(ColumnID.StdDev);
 			AddColumnItem(ColumnID.Lost);
 			AddColumnItem(ColumnID.LossPercent);
